@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class CloseLvlBut : MonoBehaviour {
+
+	void OnMouseDown() {
+		
+		NewLevel.Instance.closeInfo();
+	}
+}

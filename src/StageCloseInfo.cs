@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class StageCloseInfo : MonoBehaviour {
+    private void OnMouseDown() {
+        InfoPopup.Instance.closeInfo();
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class item_speed : MonoBehaviour
+{
+    SphereCollider col;
+    public getItemMove getMove;
+    ParticleSystem spr;
+    
+    bool isUsed;
+    
+    void Awake(){
+        col = GetComponent<SphereCollider>();
+        spr = GetComponent<ParticleSystem>();
+        enabled = false;
+    }
+    
+    void OnTriggerEnter(Collider obj_col){
+        if(obj_col.tag == "Player"){
+            AudioManager.Instance.playItemSpeed();
+            int getEx = intParse.ParseFast(SavingManager.getData(0,"ex_pk_act"));
+            getEx *= intParse.ParseFast(SavingManager.getData(1,"mul4"));
+            IngameScoresShow.Instance.setExp(getEx);
+            SavingManager.setData(0,"exp",(intParse.ParseFast(SavingManager.getData(0,"exp")) + getEx ).ToString());
+            SavingManager.setData(0,"pk_bl",(intParse.ParseFast(SavingManager.getData(0,"pk_bl")) + 1 ).ToString());
+            IngameScores.Instance.updateEx();
+            player_speed.Instance.setActivity();
+            getMove.stopMove();
+            col.enabled = false;
+            spr.Stop();
+            spr.Clear();
+            isUsed = true;
+        }
+        else
+        if(obj_col.tag == "Enemy"){
+            AudioEnemyManager.Instance.playItemSpeed();
+            player_EnemyBoom.Instance.setAbil3();
+        }
+    }
+    public void restore(){
+        if(isUsed == true){
+            getMove.restorePosition();
+            col.enabled = true;
+            spr.Play();
+            isUsed = false;
+        }
+    }
+}

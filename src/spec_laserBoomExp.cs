@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class spec_laserBoomExp : MonoBehaviour {
+    private void OnTriggerEnter() {
+        player_control.Instance.breakBall();
+    }
+}
