@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Stores;
 using UnityEngine.UI;
 
 public class GameScores : MonoBehaviour

@@ -10,7 +10,6 @@ using System;
 using System.Text;
 using Facebook.Unity;
 using UnityEngine.Purchasing;
-using Stores;
 
 using Assets.SimpleAndroidNotifications;
 using AppodealAds.Unity.Api;

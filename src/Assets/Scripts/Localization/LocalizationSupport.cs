@@ -1,0 +1,7 @@
+public static class LocalizationSupport
+{
+    public static string GetString(string key)
+    {
+        return key;
+    }
+}

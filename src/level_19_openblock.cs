@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class level_19_openblock : MonoBehaviour
+{
+    public void restore() { }
+}

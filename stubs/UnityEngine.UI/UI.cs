@@ -1,0 +1,59 @@
+// Stand-in for UnityEngine.UI and UnityEngine.Events: plain widgets that keep what is set; clicks and slider changes come from the host.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public class UnityEvent
+    {
+        readonly List<Action> listeners = new List<Action>();
+        public void AddListener(Action a) { listeners.Add(a); }
+        public void RemoveAllListeners() { listeners.Clear(); }
+        public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
+    }
+    public class UnityEvent<T0, T1>
+    {
+        readonly List<Action<T0, T1>> listeners = new List<Action<T0, T1>>();
+        public void AddListener(Action<T0, T1> a) { listeners.Add(a); }
+        public void Invoke(T0 a, T1 b) { foreach (var l in listeners.ToArray()) l(a, b); }
+    }
+    public class UnityEvent<T>
+    {
+        readonly List<Action<T>> listeners = new List<Action<T>>();
+        public void AddListener(Action<T> a) { listeners.Add(a); }
+        public void Invoke(T v) { foreach (var a in listeners.ToArray()) a(v); }
+    }
+}
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color { get; set; } = Color.white;
+    }
+    public class Text : Graphic { public string text { get; set; } = ""; }
+    public class Image : Graphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1f;
+    }
+    public class Selectable : Behaviour { public bool interactable { get; set; } = true; }
+    public class Button : Selectable { public Events.UnityEvent onClick { get; } = new Events.UnityEvent(); }
+    public class Slider : Selectable
+    {
+        float v;
+        public Events.UnityEvent<float> onValueChanged { get; } = new Events.UnityEvent<float>();
+        public float value { get => v; set { if (v == value) return; v = value; onValueChanged.Invoke(value); } }
+    }
+    public class GraphicRaycaster : Behaviour { }
+}
+
+namespace UnityEngine
+{
+    public class CanvasGroup : Component
+    {
+        public float alpha { get; set; } = 1f;
+        public bool interactable { get; set; } = true;
+        public bool blocksRaycasts { get; set; } = true;
+    }
+}
