@@ -125,7 +125,7 @@ public class SavingManager : MonoBehaviour
             string helper_39 = "r000=123,123,123;time=999;|";
             string helper_40 = "r000=123,123,123;time=999;|";
 
-            gameDataAll = IngameData + "|" + DataGameData + modelRecord + mainRecord + currentRecord + time + achievements + params_2 + level_1 + level_2 + level_3 + level_4 + level_5 + level_6 + level_7 + level_8 + level_9 + level_10 +
+            gameDataAll = IngameData + "|" + DataGameData + modelRecord + mainRecord + time + achievements + params_2 + level_1 + level_2 + level_3 + level_4 + level_5 + level_6 + level_7 + level_8 + level_9 + level_10 +
             level_11 + level_12 + level_13 + level_14 + level_15 + level_16 + level_17 + level_18 + level_19 + level_20 + physics_base + model_params_1 + model_params_2 + model_params_3 + model_params_4 + settings + unlocks_1 + unlocks_2 +
             helper_2 + helper_3 + helper_4 + helper_5 + helper_6 + helper_7 + helper_8 + helper_9 + helper_10 + helper_11 + helper_12 + helper_13 + helper_14 + helper_15 + helper_16 + helper_17 + helper_18 + helper_19 + helper_20 + helper_21 +
             helper_1 + helper_22 + helper_23 + helper_24 + helper_25 + helper_26 + helper_27 + helper_28 + helper_29 + helper_30 + helper_31 + helper_32 + helper_33 + helper_34 + helper_35 + helper_36 + helper_37 + helper_38 + helper_39 + helper_40;
