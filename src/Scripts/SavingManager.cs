@@ -21,10 +21,10 @@ public class SavingManager : MonoBehaviour
 
         string IngameData = "gold=0;ch_gld=0;exp=0;delta=0;time=0;" +
         "all_trees=0;ch_tre=0;" +
-        "all_trap_jump=0;ch_tr_jm=0;" +
+        "all_trap_jump=0;ch_tr_jm=0;trap_speed=0;" +
         "pk_gr=0;pk_ye=0;pk_bl=0;ch_pck=0;" +
         "all_stars=0;ch_str=0;" +
-        "ex_trap_jump=15;ex_pk_act=10;ex_stars=50;isPrt=0;getArt=0;getPrt=150;";
+        "ex_trap_jump=15;ex_trap_speed=15;ex_pk_act=10;ex_stars=50;isPrt=0;getArt=0;getPrt=150;";
 
         scene = SceneManager.GetActiveScene();
 
