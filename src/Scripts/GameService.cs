@@ -408,13 +408,13 @@ public class GameService : MonoBehaviour {
             error_message.Play("good_show");
             // Decrypt the Google Play data
             string str = System.Text.Encoding.UTF8.GetString(data);
-            str = D64X.Decrypt(str, "SAVE_DATA_KEY_PLACEHOLDER");
+            str = D64X.Decrypt(str, "SAVE_ENCRYPTION_KEY_PLACEHOLDER");
             str = str.Remove(0, str.IndexOf(";"));
             // Change the app_id scheme to match current device. This helps to solve the issue where
             // the Cloud Save is loaded and is synced to the Google Play Services and the game continue to 
             // use the same data even if the Google Play account was changed.
             str = "app_id=" + SystemInfo.deviceUniqueIdentifier + str;
-            PlayerPrefs.SetString("gameData", D64X.Encrypt(str, "SAVE_DATA_KEY_PLACEHOLDER"));
+            PlayerPrefs.SetString("gameData", D64X.Encrypt(str, "SAVE_ENCRYPTION_KEY_PLACEHOLDER"));
             PlayerPrefs.Save();
         }
         else
