@@ -276,7 +276,7 @@ public class GeoIP : MonoBehaviour
 		return 1;
 	}
 
-	private string url = "freegeoip.net/json/";
+	[SerializeField] private string url = "freegeoip.net/json/";
 
 	public AndroidJavaObject getActivity ()
 	{

@@ -6,6 +6,8 @@ using UnityEngine.UI;
 
 public class GameTime : MonoBehaviour {
 
+    public static string server = "pool.ntp.org";
+
     void Start() {}
 
     public static double NtpTime() {
@@ -14,7 +16,7 @@ public class GameTime : MonoBehaviour {
         	//Ask NTP server for GMT time
             var ntpData = new byte[48];
         	ntpData[0] = 0x1B;
-            IPAddress[] addresses = Dns.GetHostEntry("pool.ntp.org").AddressList;
+            IPAddress[] addresses = Dns.GetHostEntry(server).AddressList;
 
             var endPoint = new IPEndPoint(addresses[0], 123);
         	var socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
