@@ -293,6 +293,14 @@ public class ProgressTests : SceneTest, IDisposable
         Assert.True(PlayerPrefs.HasKey("errorsave1"));
     }
 
+    // GeoIP with its url set in the inspector, started for a frame.
+    static void AskCountry(string url)
+    {
+        var geo = Scene.Add<GeoIP>();
+        typeof(GeoIP).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(geo, url);
+        Host.Frame();
+    }
+
     [Fact]
     public void TheCountryAndItsPriceTierAreAskedOnce()
     {
@@ -301,21 +309,22 @@ public class ProgressTests : SceneTest, IDisposable
         File.WriteAllLines(table, new[] { "10.0.0.0 10.255.255.255 DE", "127.0.0.0 127.255.255.255 VN" });
         using (var service = new CountryService(table))
         {
-            var geo = Scene.Add<GeoIP>();
-            typeof(GeoIP).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(geo, service.Url);
-            Host.Frame();
+            AskCountry(service.Url);
         }
         Assert.Equal("VN", GeoIP.countryCode);
         Assert.Equal(4, GeoIP.countryNumber);
         Assert.Equal(1, GeoIP.isCountry);
+
+        File.WriteAllLines(table, new[] { "127.0.0.0 127.255.255.255 DE" });
+        using (var moved = new CountryService(table))
+            AskCountry(moved.Url);
+        Assert.Equal("VN", GeoIP.countryCode);
     }
 
     [Fact]
     public void AFailedCountryRequestLeavesItUnset()
     {
-        var geo = Scene.Add<GeoIP>();
-        typeof(GeoIP).GetField("url", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(geo, "http://127.0.0.1:9/json/");
-        Host.Frame();
+        AskCountry("http://127.0.0.1:9/json/");
         Assert.False(PlayerPrefs.HasKey("countryCode"));
         Assert.Equal(0, GeoIP.isCountry);
     }
