@@ -11,5 +11,12 @@ public class LangManager : MonoBehaviour
 
     public void setLanguage(string lang, bool refresh)
     {
+        LocalizationSupport.SetLanguage(lang);
+
+        if (refresh)
+        {
+            foreach (LangText text in FindObjectsOfType<LangText>())
+                text.SetText();
+        }
     }
 }

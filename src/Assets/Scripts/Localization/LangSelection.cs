@@ -11,9 +11,16 @@ public class LangSelection : MonoBehaviour
 
     public void systemLanguage()
     {
+        string lang = Application.systemLanguage.ToString();
+        if (!LocalizationSupport.HasLanguage(lang))
+            lang = "English";
+
+        SavingManager.setDecData(0, "lang", lang);
+        selectedLanguage();
     }
 
     public void selectedLanguage()
     {
+        LocalizationSupport.SetLanguage(SavingManager.getDecData(0, "lang"));
     }
 }
