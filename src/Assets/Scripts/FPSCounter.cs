@@ -2,5 +2,21 @@ using UnityEngine;
 
 public class FPSCounter : MonoBehaviour
 {
-    public static float FPSaverage() { return 60; }
+    static int frames;
+    static float time;
+
+    void Update()
+    {
+        frames++;
+        time += Time.unscaledDeltaTime;
+    }
+
+    public static float FPSaverage()
+    {
+        if (time == 0)
+        {
+            return 60;
+        }
+        return frames / time;
+    }
 }

@@ -757,7 +757,7 @@ void Awake()
         }
         else
         {
-            Application.OpenURL("AdsManager.custAd_en");
+            Application.OpenURL(AdsManager.custAd_en);
         }
     }
 
