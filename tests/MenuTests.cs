@@ -56,10 +56,19 @@ public class MenuTests : SceneTest
         return img;
     }
 
+    static Animator Goal()
+    {
+        var goal = new GameObject("goal").AddComponent<Animator>();
+        var slider = new GameObject("slider").AddComponent<Slider>();
+        slider.transform.SetParent(goal.transform);
+        WithText<LangText>().transform.SetParent(slider.transform);
+        return goal;
+    }
+
     // The "start_game" scene: the save, the menu's singletons, pages, map and camera.
     void BuildMenu()
     {
-        Scene.Add<SavingManager>();
+        if (SavingManager.instance == null || !SavingManager.instance.gameObject) Scene.Add<SavingManager>();
         Page("shared");
         Make<AudioManager>();
         canv = Make<CanvSwitch>(c => c.anims = Enumerable.Range(0, 44).Select(i => Page("page" + i).GetComponent<Animator>()).ToArray());
@@ -72,7 +81,7 @@ public class MenuTests : SceneTest
         Make<InfoPopup>(p => p.body_item = WithText<LangText>());
         Make<StageVisibilityDetail>();
         Make<StageTasksManager>(null, 32, typeof(GraphicRaycaster));
-        Make<GoalsManager>(null, 0);
+        Make<GoalsManager>(g => g.goals_anim = Enumerable.Range(0, 40).Select(i => Goal()).ToArray());
         Make<CanvSwitchOptions>(o => o.canv_groups = Enumerable.Range(0, 10).Select(i => Page("opt" + i).GetComponent<CanvasGroup>()).ToArray());
         menu = Make<MenuGame>(m =>
         {
@@ -105,7 +114,6 @@ public class MenuTests : SceneTest
         SavingManager.setDecData(1, "01", "1");
         SavingManager.setData(8, "enm", "3");
         SavingManager.setData(8, "spec", "2");
-        SavingManager.saveData();
         BuildMenu();
         Host.Frame();
 
@@ -128,5 +136,152 @@ public class MenuTests : SceneTest
         Assert.True(DateTime.Parse(times[1]) > DateTime.Now.AddHours(23));
         Assert.Same(SkyFog.Instance.skyboxes[0], RenderSettings.skybox);
         Assert.Equal("1", SavingManager.getDecData(0, "dayTime"));
+    }
+
+    static int mark;
+    // Whether the action writes the save: a value set before it reaches PlayerPrefs only if it saves.
+    static bool Saves(Action a)
+    {
+        SavingManager.setDecData(0, "updData", (++mark).ToString());
+        string before = PlayerPrefs.GetString("gameData");
+        a();
+        return PlayerPrefs.GetString("gameData") != before;
+    }
+
+    void Played()
+    {
+        Scene.Add<SavingManager>();
+        SavingManager.setData(7, "time", "30");
+        SavingManager.setData(3, "gl00", "1");
+        SavingManager.saveData();
+    }
+
+    [Fact]
+    public void PlayBeforeTrainingTakesTheTrainingBallSavesAndLoadsLevel00()
+    {
+        BuildMenu();
+        Host.Run(0.2f);
+        menu.start_game();
+        Assert.Equal("1", SavingManager.getDecData(0, "first"));
+        Assert.Equal("28", SavingManager.getData(6, "pl_ball2"));
+        Assert.Equal("27", SavingManager.getData(6, "pl_ball1"));
+        Assert.Equal("show", Shown(37));
+        Assert.Equal("hide", Shown(2));
+        Host.Run(1f);
+        Assert.Equal("level_00", SceneManager.GetActiveScene().name);
+        PlayerPrefs.Reload();
+        Scene.Add<SavingManager>();
+        Assert.Equal("27", SavingManager.getData(6, "pl_ball1"));
+    }
+
+    [Fact]
+    public void PlayAfterTrainingShowsTheMap()
+    {
+        Played();
+        BuildMenu();
+        Host.Run(0.2f);
+        menu.start_game();
+        Assert.Equal("show", Shown(4));
+        Assert.Equal("show", Shown(9));
+        Assert.Equal("stage0", cam.GetComponent<Animator>().lastPlayed);
+    }
+
+    [Fact]
+    public void LevelUpPresentGivesLevelTimesMultiplierGoldOnce()
+    {
+        Played();
+        SavingManager.setData(6, "lvl_new", "1");
+        SavingManager.setData(1, "gold", "100");
+        BuildMenu();
+        Host.Run(0.2f);
+        menu.start_game();
+        Assert.Equal("show", Shown(34));
+        Assert.Equal("present", cam.GetComponent<Animator>().lastPlayed);
+        Assert.Equal(SavingManager.getCurrentLevel().ToString(), NewLevel.Instance.level_text.text);
+        Assert.True(NewLevel.Instance.closeLvlBut.enabled);
+
+        NewLevel.Instance.closeInfo();
+        Assert.Equal((100 + SavingManager.getCurrentLevel() * 10).ToString(), SavingManager.getData(1, "gold"));
+        Assert.Equal("0", SavingManager.getData(6, "lvl_new"));
+        Assert.Equal("hide", Shown(34));
+        Assert.False(NewLevel.Instance.closeLvlBut.enabled);
+        Host.Run(1.1f);
+        Assert.Equal("show", Shown(9));
+    }
+
+    [Fact]
+    public void MapFlowAfterALevelShowsAndWritesItsResultsAndUnlocksTheNextLevel()
+    {
+        Played();
+        SavingManager.setData(6, "stgs_unlck", "1");
+        SavingManager.setData(6, "lvls_unlck", "2");
+        SavingManager.setData(9, "time", "70.25");
+        SavingManager.setData(6, "lvl_upd", "0201211");
+        BuildMenu();
+        Host.Run(0.2f);
+        menu.start_game();
+        Assert.Equal("show", Shown(12));
+        Assert.Equal("lvl02", cam.GetComponent<Animator>().lastPlayed);
+        Host.Run(1f);
+        Assert.Equal("0", SavingManager.getDecData(1, "02"));
+        Assert.Same(maps.medal_sprites[0], maps.world_medal[2].sprite);
+        Assert.Equal("01:10.25", Text(maps.map_detail_time_text_anim[2]));
+        Host.Run(5f);
+        Assert.Equal("2", SavingManager.getData(9, "artfct"));
+        Assert.Equal("3", SavingManager.getData(9, "enm"));
+        Assert.Equal("2", SavingManager.getData(9, "spec"));
+        Assert.Equal("show", maps.map_detail_spec[2].lastPlayed);
+        Assert.True(maps.but_enemy[2].interactable);
+        Assert.Equal("3", SavingManager.getData(6, "lvls_unlck"));
+        Assert.Equal("show", Shown(41));
+        Assert.Equal(LocalizationSupport.GetString("gameRate"), maps.textReview.text);
+        Assert.Equal("no", SavingManager.getData(6, "lvl_upd"));
+    }
+
+    [Fact]
+    public void UnlockingLevel8ShowsTheFollowUsAd()
+    {
+        Played();
+        SavingManager.setData(6, "stgs_unlck", "3");
+        SavingManager.setData(6, "lvls_unlck", "7");
+        SavingManager.setData(6, "lvl_upd", "0710000");
+        BuildMenu();
+        Host.Run(0.2f);
+        menu.start_game();
+        Host.Run(5f);
+        Assert.Equal("8", SavingManager.getData(6, "lvls_unlck"));
+        Assert.Equal("show", Shown(38));
+        Assert.Null(Shown(41));
+    }
+
+    [Fact]
+    public void TapsOnStagesAndLevelsShowLevelsTasksAndCards()
+    {
+        Played();
+        BuildMenu();
+        Host.Run(0.2f);
+        var stage0 = Scene.Add<StageSelection>();
+        var stage1 = Scene.Add<StageSelection>();
+        stage1.stage_index = 1;
+        var level0 = Scene.Add<StageMapSelection>();
+        var camAnim = cam.GetComponent<Animator>();
+
+        Host.Send(stage0.gameObject, "OnMouseDown");
+        Assert.Equal("stage0", camAnim.lastPlayed);
+        Assert.Contains("show", StageVisibilityDetail.Instance.world_map[0].triggers);
+
+        Host.Send(stage1.gameObject, "OnMouseDown");
+        Assert.Equal("stage1", camAnim.lastPlayed);
+        Assert.Equal("show_3", StageTasksManager.Instance.anim_main.lastPlayed);
+        Assert.Equal("1", SavingManager.getDecData(0, "sel_stage"));
+
+        SavingManager.setDecData(0, "sel_stage", "0");
+        Host.Send(level0.gameObject, "OnMouseDown");
+        Assert.Equal("show", Shown(10));
+        Assert.Equal("lvl00", camAnim.lastPlayed);
+        Assert.True(Saves(() => maps.closeMap(0)));
+        Assert.Equal("hide", Shown(10));
+        Assert.Equal("show", Shown(9));
+        Assert.Equal("stage0", camAnim.lastPlayed);
     }
 }
