@@ -68,6 +68,9 @@ public class MenuTests : SceneTest
     // The "start_game" scene: the save, the menu's singletons, pages, map and camera.
     void BuildMenu()
     {
+        GooglePlayGames.PlayGamesPlatform.Instance.RefuseSignInForTest(true);
+        GooglePlayGames.PlayGamesPlatform.Instance.RefuseSignInForTest(false);
+        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
         if (SavingManager.instance == null || !SavingManager.instance.gameObject) Scene.Add<SavingManager>();
         Page("shared");
         Make<AudioManager>();
@@ -112,6 +115,7 @@ public class MenuTests : SceneTest
         SavingManager.setData(7, "time", "12.5");
         SavingManager.setData(7, "artfct", "2");
         SavingManager.setDecData(1, "01", "1");
+        SavingManager.setData(8, "time", "65.75");
         SavingManager.setData(8, "enm", "3");
         SavingManager.setData(8, "spec", "2");
         BuildMenu();
@@ -283,5 +287,225 @@ public class MenuTests : SceneTest
         Assert.Equal("hide", Shown(10));
         Assert.Equal("show", Shown(9));
         Assert.Equal("stage0", camAnim.lastPlayed);
+    }
+
+    [Fact]
+    public void StageTasksTickAsTheProfileMeetsThemAndContinueUnlocksTheStage()
+    {
+        Played();
+        SavingManager.setData(6, "stgs_unlck", "2");
+        SavingManager.setData(6, "lvls_unlck", "3");
+        SavingManager.setData(1, "all_mdl", "3");
+        SavingManager.setData(1, "all_ens", "1");
+        SavingManager.setData(1, "all_spc", "1");
+        SavingManager.setData(28, "x_dr", "3");
+        BuildMenu();
+        Host.Run(0.2f);
+        var tasks = StageTasksManager.Instance;
+        var stage2 = Scene.Add<StageSelection>();
+        stage2.stage_index = 2;
+
+        Host.Send(stage2.gameObject, "OnMouseDown");
+        Assert.Equal("show", tasks.anim_main.lastPlayed);
+        Assert.Equal("stage2", cam.GetComponent<Animator>().lastPlayed);
+        Assert.False(tasks.but_continue.interactable);
+        Host.Run(2.5f);
+        foreach (var a in new[] { tasks.anim_task1, tasks.anim_task2, tasks.anim_task3, tasks.anim_task4 })
+            Assert.Equal("yes", a.lastPlayed);
+        Assert.Equal("11111", SavingManager.getData(5, "st_avl2"));
+        Assert.True(tasks.but_continue.interactable);
+        Assert.False(tasks.but_back.interactable);
+
+        Assert.True(Saves(() => tasks.buttonContinue()));
+        Assert.Equal("hide", tasks.anim_main.lastPlayed);
+        Assert.Equal("4", SavingManager.getData(6, "lvls_unlck"));
+        Assert.Equal("show", Shown(9));
+    }
+
+    [Fact]
+    public void UnmetStageTasksLeaveOnlyBackAndLeadToWhatTheyNeed()
+    {
+        Played();
+        BuildMenu();
+        Host.Run(0.2f);
+        var tasks = StageTasksManager.Instance;
+        maps.selectStage(4);
+        Host.Run(2.5f);
+        Assert.Equal("00000", SavingManager.getData(5, "st_avl4"));
+        Assert.Null(tasks.anim_task1.lastPlayed);
+        Assert.True(tasks.but_back.interactable);
+        Assert.False(tasks.but_continue.interactable);
+
+        tasks.task4Select();
+        Assert.Equal("show", Shown(3));
+        Assert.Equal("3", SavingManager.getDecData(0, "sel_stage"));
+        maps.selectStage(4);
+        Host.Run(2.5f);
+        tasks.task1Select();
+        Assert.Equal("show", Shown(10 + maps.getTask1Level()));
+    }
+
+    [Fact]
+    public void PlayingALevelCardSetsTheModeSavesAndLoadsTheLevelOnceLoaded()
+    {
+        Played();
+        BuildMenu();
+        SceneManager.SetActiveForTest("start_game");
+        Host.Run(0.2f);
+        maps.loadMapEnemy(12);
+        Assert.Equal("1", SavingManager.getDecData(0, "isEnmOn"));
+        Assert.Equal("28", SavingManager.getData(6, "pl_ball1"));
+        Assert.Equal("hide", Shown(22));
+        Assert.Equal("show", Shown(37));
+        PlayerPrefs.Reload();
+        Assert.NotEqual("", PlayerPrefs.GetString("gameData"));
+        Host.Run(0.3f);
+        Assert.Equal("start_game", SceneManager.GetActiveScene().name);
+        Assert.Equal("show", Shown(33));
+        Host.Run(0.6f);
+        Assert.Equal("level_12", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheSpecialMissionTakesTheMissionBall()
+    {
+        Played();
+        BuildMenu();
+        Host.Run(0.2f);
+        maps.loadMapSpec(3);
+        Assert.Equal("1", SavingManager.getDecData(0, "isSpecOn"));
+        Assert.Equal("27", SavingManager.getData(6, "pl_ball1"));
+        Assert.Equal("28", SavingManager.getData(6, "pl_ball2"));
+        Host.Run(1f);
+        Assert.Equal("level_03", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void MenuSectionsShowAndHideTheirPagesAndSave()
+    {
+        Played();
+        BuildMenu();
+        Host.Run(0.2f);
+        menu.showGoals();
+        Assert.Equal("show", Shown(8));
+        Assert.Equal("hide", Shown(9));
+        Assert.True(Saves(menu.hideGoals));
+        Assert.Equal("hide", Shown(8));
+        Assert.Equal("show", Shown(9));
+        menu.showUpgrade();
+        Assert.Equal("show", Shown(3));
+        Assert.True(Saves(menu.hideUpgrade));
+        Assert.Equal("hide", Shown(3));
+        menu.showColor();
+        Assert.Equal("show", Shown(1));
+        Assert.Equal("color", cam.GetComponent<Animator>().lastPlayed);
+        Assert.True(Saves(menu.hideColor));
+        menu.showCart();
+        Assert.Equal("show", Shown(6));
+        Assert.True(Saves(menu.hideCart));
+        Get<Text>(menu, "text_exp").text = "+50%";
+        menu.buyStart();
+        Assert.Equal("show", Shown(40));
+        Assert.Equal("+50%", Get<Text>(menu, "text_start_exp").text);
+        menu.hideStart();
+        Assert.Equal("hide", Shown(40));
+        foreach (var (hide, page) in new (Action, int)[] { (menu.hideVip, 39), (menu.hideGold, 7), (menu.hideKey, 43) })
+        {
+            hide();
+            Assert.Equal("hide", Shown(page));
+        }
+
+        menu.showCloudSave();
+        Assert.Equal("1", SavingManager.getDecData(0, "gp_log"));
+        Assert.Equal("show", Shown(36));
+        Assert.True(Saves(menu.hideCloudSave));
+        Assert.Equal("hide", Shown(36));
+
+        var options = CanvSwitchOptions.Instance;
+        var opt = options.canv_groups.Select(g => g.GetComponent<Animator>()).ToArray();
+        options.show_options(2);
+        Assert.Equal("hide", Shown(2));
+        Assert.Equal("show", opt[1].lastPlayed);
+        options.right_options();
+        Assert.Equal("right_show", opt[2].lastPlayed);
+        Assert.Equal("opt2", cam.GetComponent<Animator>().lastPlayed);
+        options.left_options();
+        options.right_options();
+        Assert.True(Saves(options.hide_options));
+        Assert.Equal("hide", opt[2].lastPlayed);
+        Assert.Equal("show", Shown(2));
+        Assert.Equal("start", cam.GetComponent<Animator>().lastPlayed);
+        Assert.Equal("2", SavingManager.getDecData(0, "set_page"));
+    }
+
+    [Fact]
+    public void SettingsKeepVolumesQualityVisionAndControlAndMarkTheChosenButtons()
+    {
+        BuildMenu();
+        Host.Run(0.2f);
+        var sound = Get<Slider>(menu, "volume_sound");
+        var music = Get<Slider>(menu, "volume_music");
+        sound.onValueChanged.AddListener(v => menu.changeVolumeSound());
+        music.onValueChanged.AddListener(v => menu.changeVolumeMusic());
+        Assert.True(cam.lighting[2].activeSelf);
+        Assert.Equal(3500f, RenderSettings.fogEndDistance);
+
+        sound.value = 0.25f;
+        music.value = 0.5f;
+        Assert.Equal("0.25", SavingManager.getDecData(0, "vol_snd"));
+        Assert.Equal(0.25f, AudioListener.volume);
+        Assert.Equal("0.5", SavingManager.getDecData(0, "vol_msc"));
+        Assert.Equal(0.5f, AudioManager.Instance.music.volume);
+
+        var set = SettingsSelection.Instance;
+        menu.setQuality("1");
+        Assert.Equal("1", SavingManager.getDecData(0, "quality"));
+        Assert.True(cam.lighting[1].activeSelf);
+        Assert.False(cam.lighting[2].activeSelf);
+        Assert.Equal("selected", set.but_light_medium.lastPlayed);
+        Assert.Equal("unselect", set.but_light_high.lastPlayed);
+        menu.setVision("0");
+        Assert.Equal("0", SavingManager.getDecData(0, "shadows"));
+        Assert.Equal(2500f, RenderSettings.fogEndDistance);
+        Assert.Equal("selected", set.but_vis_near.lastPlayed);
+        menu.setControl1();
+        Assert.Equal("1", SavingManager.getDecData(0, "control"));
+        Assert.Equal("selected", set.but_cont1.lastPlayed);
+        Assert.Equal("unselect", set.but_cont2.lastPlayed);
+    }
+
+    [Fact]
+    public void ASlowDeviceGetsLowerQualityFromTheTrainingLevelThenTheMenu()
+    {
+        float frame = Host.frameTime;
+        try
+        {
+            Host.frameTime = 1f / 57.5f;
+            Scene.Add<SavingManager>();
+            Scene.Add<CameraFollow>();
+            var check = Scene.Add<QualityCheck>();
+            var counter = Scene.Add<FPSCounter>();
+            var level = new GameObject("MenuInGame");
+            level.SetActive(false);
+            level.AddComponent<MenuInGame>().fps();
+            Host.Run(2.5f);
+            Assert.Equal("1", SavingManager.getDecData(0, "quality"));
+            Assert.Equal("1", SavingManager.getDecData(0, "shadows"));
+            UnityEngine.Object.Destroy(check.gameObject);
+            UnityEngine.Object.Destroy(counter.gameObject);
+
+            BuildMenu();
+            Host.Frame();
+            Assert.Equal("0", SavingManager.getDecData(0, "quality"));
+            Assert.Equal("0", SavingManager.getDecData(0, "shadows"));
+            Assert.True(cam.lighting[0].activeSelf);
+            Assert.Equal("selected", SettingsSelection.Instance.but_light_low.lastPlayed);
+            Assert.Equal(57.5f, PlayerPrefs.GetFloat("fps"), 1);
+        }
+        finally
+        {
+            Host.frameTime = frame;
+            MenuInGame.numberFPS = 0;
+        }
     }
 }
