@@ -5,6 +5,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using Assets.SimpleAndroidNotifications;
+using UnityEngine.Purchasing;
+using AppodealAds.Unity.Api;
+using Cinemachine;
 using Xunit;
 
 public class MenuTests : SceneTest
@@ -507,5 +510,255 @@ public class MenuTests : SceneTest
             Host.frameTime = frame;
             MenuInGame.numberFPS = 0;
         }
+    }
+
+    static IAPButton Iap(Action paid, Action<Product, PurchaseFailureReason> failed)
+    {
+        var b = Scene.Add<IAPButton>();
+        b.onPurchaseComplete.AddListener(p => paid());
+        b.onPurchaseFailed.AddListener(failed);
+        return b;
+    }
+    void Click(IAPButton b)
+    {
+        menu.setupEventPurchaseIndicator();
+        Assert.Equal("show", Shown(37));
+        b.PurchaseProduct();
+    }
+
+    [Fact]
+    public void PurchasesFailUnpaidAndGrantOnDuplicateOrPaymentThenTheVipOfferHides()
+    {
+        Played();
+        BuildMenu();
+        Host.Run(0.2f);
+        var store = IAPButton.IAPButtonStoreManager.Instance;
+        var color = Iap(menu.buyColorAction, menu.failPurchaseColor);
+        var exp = Iap(menu.buyExpAction, menu.failPurchaseExp);
+        var unbreak = Iap(menu.buyUnbreakAction, menu.failPurchaseUnbreak);
+        var unbreakText = Get<LangText>(menu, "unbreak_lang");
+
+        menu.buyColor();
+        Assert.Equal("show", Shown(32));
+        Click(color);
+        Assert.Equal("hide", Shown(37));
+        Assert.Equal("0", SavingManager.getData(6, "pl_buy3"));
+        Assert.Equal("0", SavingManager.getData(6, "ad_buy"));
+
+        menu.buyExp();
+        Assert.Equal("show", Shown(30));
+        store.AllowPaymentForTest(false, PurchaseFailureReason.DuplicateTransaction);
+        Click(exp);
+        Assert.Equal("1", SavingManager.getData(1, "crtv4"));
+        Assert.Equal("1", SavingManager.getData(6, "ad_buy"));
+        Assert.Equal("hide", Shown(30));
+        Assert.Equal("hide", Shown(37));
+
+        store.AllowPaymentForTest(true);
+        menu.buyUnbreak();
+        Assert.Equal("show", Shown(31));
+        Click(unbreak);
+        Assert.Equal("1", SavingManager.getData(1, "crtv5"));
+        Assert.Equal(LocalizationSupport.GetString("Get_unbreakOn"), Text(unbreakText));
+        Assert.True(Get<GameObject>(menu, "obj_vip").activeSelf);
+        menu.buyColor();
+        Click(color);
+        Assert.Equal("1", SavingManager.getData(6, "pl_buy3"));
+        Assert.Equal("31", SavingManager.getData(6, "pl_ball1"));
+        Assert.False(Get<GameObject>(menu, "obj_vip").activeSelf);
+        Assert.Equal("1", SavingManager.getData(6, "vip_buy"));
+
+        menu.buyUnbreak();
+        Assert.Equal(1, PlayerPrefs.GetInt("isUnbreakDisabled"));
+        Assert.Equal(LocalizationSupport.GetString("Get_unbreakOff"), Text(unbreakText));
+        menu.buyUnbreak();
+        Assert.Equal(0, PlayerPrefs.GetInt("isUnbreakDisabled"));
+    }
+
+    [Fact]
+    public void RestoreWarnsOffApplePlatformsAndOnAppleShowsTheRestoreTextOnce()
+    {
+        BuildMenu();
+        Host.Run(0.2f);
+        var restore = Make<RestoreManager>();
+        var body = InfoPopup.Instance.body_item;
+        restore.RestoreTransactions();
+        Assert.Equal("hide", Shown(37));
+        Assert.Equal("0", SavingManager.getDecData(0, "restored"));
+        Assert.Null(InfoPopup.Instance.anim.lastPlayed);
+
+        Application.platform = RuntimePlatform.IPhonePlayer;
+        Assert.True(Saves(restore.RestoreTransactions));
+        Assert.Equal("hide", Shown(37));
+        Assert.Equal("show", InfoPopup.Instance.anim.lastPlayed);
+        Assert.Equal(LocalizationSupport.GetString("restoreInfo") + "\n", Text(body));
+        Assert.Equal("1", SavingManager.getDecData(0, "restored"));
+
+        restore.RestoreTransactions();
+        Assert.Equal(LocalizationSupport.GetString("restoreTwise"), Text(body));
+    }
+
+    [Fact]
+    public void DailyBonusGivesGoldAndKeysOnceForEachPassedNotification()
+    {
+        Scene.Add<SavingManager>();
+        var times = Enumerable.Range(0, 8).Select(i => DateTime.Now.AddDays(i < 3 ? -1 : i).ToString()).ToArray();
+        PlayerPrefsX.SetStringArray("daytimeNotifi", times);
+        BuildMenu();
+        Host.Run(0.2f);
+        canv.switch_page_go_fast(99, 9);
+        Assert.Equal("show", Shown(42));
+        Assert.Equal("+260", Get<Text>(menu, "dayBonusText").text);
+        Assert.Equal("+2", Get<Text>(menu, "dayBonusKeyText").text);
+        Host.Run(3.1f);
+        Assert.Equal("260", SavingManager.getData(1, "gold"));
+        Assert.Equal("5", SavingManager.getData(1, "keys"));
+        Assert.Equal(1, PlayerPrefs.GetInt("daytimeNotifi2"));
+        Assert.Equal(0, PlayerPrefs.GetInt("daytimeNotifi3"));
+
+        canv.switch_page_go_fast(99, 9);
+        Host.Run(3.1f);
+        Assert.Equal("260", SavingManager.getData(1, "gold"));
+    }
+
+    [Fact]
+    public void VideoButtonFollowsTheLoadedAdAndFollowUsGivesGoldOnce()
+    {
+        BuildMenu();
+        Host.Run(0.2f);
+        var video = Get<Button>(menu, "but_video");
+        Appodeal.initialize("key", Appodeal.REWARDED_VIDEO, true);
+        Host.Frame();
+        Assert.True(video.gameObject.activeSelf);
+        Appodeal.loaded.Remove(Appodeal.REWARDED_VIDEO);
+        Host.Frame();
+        Assert.False(video.gameObject.activeSelf);
+
+        menu.adsFinishMainMenu();
+        Host.Run(4.9f);
+        Assert.False(video.interactable);
+        Host.Run(0.2f);
+        Assert.True(video.interactable);
+        Assert.Equal("0" + LocalizationSupport.GetString("timer_sec"), Text(Get<ButtonTimer>(menu, "timer_secords")));
+
+        menu.openFollowUsEng();
+        Assert.Equal("50", SavingManager.getData(1, "gold"));
+        Assert.Equal("1", SavingManager.getData(6, "followUs"));
+        Assert.False(Get<GameObject>(menu, "followUsEng_text").activeSelf);
+        Assert.Equal(AdsManager.custAd_en, Application.openedURLs.Last());
+        menu.openFollowUsEng();
+        menu.openFollowUsRus();
+        Assert.Equal("50", SavingManager.getData(1, "gold"));
+    }
+
+    [Fact]
+    public void ReviewDevNoteAndQuitWindow()
+    {
+        BuildMenu();
+        Host.Run(0.2f);
+        menu.setGameReviewGood(5);
+        Assert.Equal(1, PlayerPrefs.GetInt("gameReview"));
+        Assert.Equal("hide", Shown(41));
+        Assert.StartsWith("market://", Application.openedURLs.Last());
+        menu.setGameReviewBad(2);
+        Assert.StartsWith("mailto:", Application.openedURLs.Last());
+        int opened = Application.openedURLs.Count;
+        menu.setGameReviewBad(4);
+        menu.closeGameReviewWindow();
+        Assert.Equal(opened, Application.openedURLs.Count);
+        menu.dev_note();
+        Assert.Equal("1000", SavingManager.getData(1, "gold"));
+
+        Input.PressKey(KeyCode.Escape);
+        Host.Frame();
+        Assert.Equal("show", Shown(35));
+        menu.CancelAppQuit();
+        Assert.Equal("hide", Shown(35));
+        Assert.True(Saves(menu.AppQuit));
+        Assert.True(Host.QuitRequested);
+    }
+
+    [Fact]
+    public void IntroStepsSwitchCamerasChangeTheSkyDropTheRocksAndLoadTraining()
+    {
+        Scene.Add<SavingManager>();
+        canv = Make<CanvSwitch>(c => c.anims = Enumerable.Range(0, 44).Select(i => Page("page" + i).GetComponent<Animator>()).ToArray());
+        Make<LoadManager>();
+        var sky = Make<SkyFogIntro>(null, 8, typeof(Animator));
+        var rock = new GameObject("rock").AddComponent<Rigidbody>();
+        rock.isKinematic = true;
+        var fall = Make<level_08_rock_fall>(f => f.rocks = new[] { rock });
+        var intro = Make<Anim_Intro_Control>(i => i.rocks_fall = new[] { fall }, 18, typeof(Animator), typeof(AudioSource));
+        intro.house_shadow.enabled = false;
+        var anim = intro.GetComponent<Animator>();
+
+        Host.Run(5.7f);
+        Assert.Equal("1", anim.lastPlayed);
+        Assert.False(intro.cinemachine_cam[0].enabled);
+        Assert.True(intro.cinemachine_cam[1].enabled);
+        Host.Run(35f);
+        Assert.Equal("8", anim.lastPlayed);
+        Assert.True(intro.house_shadow.enabled);
+        Host.Run(18f);
+        Assert.Same(sky.skyboxes[1], RenderSettings.skybox);
+        Host.Run(9.5f);
+        Assert.Equal("13", anim.lastPlayed);
+        Assert.True(intro.exp1.isPlaying);
+        Assert.Equal(0.2f, Time.timeScale);
+        Assert.True(rock.isKinematic);
+        Host.Run(4.1f);
+        Assert.False(rock.isKinematic);
+        Host.Run(1f);
+        Assert.True(rock.transform.position.y < 0);
+        Host.Run(22f);
+        Assert.Equal("2", SavingManager.getDecData(0, "first"));
+        Assert.Equal("level_00", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void TheTrainingStopsTheFallingRocks()
+    {
+        var rock = new GameObject("rock").AddComponent<Rigidbody>();
+        rock.isKinematic = true;
+        var fall = Make<level_08_rock_fall>(f => f.rocks = new[] { rock });
+        var start = Make<Anim_Start_Control>(a => Set(a, "rocks", new[] { fall }), 32, typeof(Animator));
+        start.startRocksFall();
+        Host.Run(0.5f);
+        Assert.True(rock.velocity.y < 0);
+        start.stopRocks();
+        float y = rock.transform.position.y;
+        Host.Run(0.5f);
+        Assert.Equal(y, rock.transform.position.y);
+        Assert.False(fall.enabled);
+    }
+
+    [Fact]
+    public void RenderCullingSwitchesAnimatorsRendererAndCollider()
+    {
+        var skin = Scene.Add<SkinOptimize>();
+        var col = new GameObject("col").AddComponent<BoxCollider>();
+        col.transform.SetParent(skin.transform);
+        var animated = new GameObject("animated");
+        var anim = animated.AddComponent<Animator>();
+        animated.AddComponent<SkinAnimOptimize>();
+        var child = new GameObject("child").AddComponent<Animator>();
+        var group = Make<SkinAnimGroupOptimize>(g => child.transform.SetParent(g.transform));
+        var parent = Make<SkinAnimParentOptimize>();
+        Host.Frame();
+
+        foreach (var go in new[] { skin.gameObject, animated, group.gameObject, parent.gameObject }) Host.Send(go, "OnBecameInvisible");
+        Assert.False(col.enabled);
+        Assert.False(anim.enabled);
+        Assert.False(child.enabled);
+        Assert.True(parent.mesh.enabled);
+        Host.Run(1.05f);
+        Assert.False(parent.mesh.enabled);
+        Assert.False(parent.anim.enabled);
+
+        foreach (var go in new[] { skin.gameObject, animated, group.gameObject, parent.gameObject }) Host.Send(go, "OnBecameVisible");
+        Assert.True(col.enabled);
+        Assert.True(anim.enabled);
+        Assert.True(child.enabled);
+        Assert.True(parent.mesh.enabled && parent.anim.enabled);
     }
 }

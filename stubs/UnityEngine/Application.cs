@@ -119,12 +119,18 @@ namespace UnityEngine
         public void Dispose() { }
     }
 
-    // No Android device here: the Java bridge finds no Java objects.
+    // The Java bridge of an Android device: its package manager lists the installed packages (none unless a test adds one).
     public class AndroidJavaObject
     {
-        public T Call<T>(string method, params object[] args) { throw new InvalidOperationException("no Android runtime"); }
-        public T Get<T>(string field) { throw new InvalidOperationException("no Android runtime"); }
-        public T GetStatic<T>(string field) { throw new InvalidOperationException("no Android runtime"); }
+        public static readonly List<string> installedPackages = new List<string>();
+        string packageName;
+        public T Call<T>(string method, params object[] args)
+        {
+            if (method == "size") return (T)(object)installedPackages.Count;
+            return (T)(object)new AndroidJavaObject { packageName = method == "get" ? installedPackages[(int)args[0]] : null };
+        }
+        public T Get<T>(string field) { return (T)(object)packageName; }
+        public T GetStatic<T>(string field) { return (T)(object)new AndroidJavaObject(); }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string name) { } }
 }
