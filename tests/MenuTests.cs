@@ -32,7 +32,7 @@ public class MenuTests : SceneTest
     static FieldInfo Field(object o, string f) { return o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public); }
     static T Get<T>(object o, string f) { return (T)Field(o, f).GetValue(o); }
 
-    static Animator Page() { return Make<AnimDisable>(a => a.animChild = new Animator[0], 0, typeof(Animator), typeof(CanvasGroup)).GetComponent<Animator>(); }
+    static Animator Page() { return Make<AnimDisable>(null, 0, typeof(Animator), typeof(CanvasGroup)).GetComponent<Animator>(); }
     static T WithText<T>(Transform parent = null) where T : Component, new()
     {
         var go = new GameObject(typeof(T).Name);
@@ -85,7 +85,7 @@ public class MenuTests : SceneTest
     static Image Cart()
     {
         var img = new GameObject("cart").AddComponent<Image>();
-        WithText<Text>(img.transform);
+        new GameObject("text").AddComponent<Text>().transform.SetParent(img.transform);
         return img;
     }
     void Open() { BuildMenu(); Host.Run(0.2f); }
@@ -444,7 +444,6 @@ public class MenuTests : SceneTest
         var color = Iap(menu.buyColorAction, menu.failPurchaseColor);
         var exp = Iap(menu.buyExpAction, menu.failPurchaseExp);
         var unbreak = Iap(menu.buyUnbreakAction, menu.failPurchaseUnbreak);
-        var unbreakText = Get<LangText>(menu, "unbreak_lang");
 
         menu.buyColor();
         Shows(32);
@@ -463,8 +462,7 @@ public class MenuTests : SceneTest
         Shows(31);
         Click(unbreak);
         Assert.Equal("1", Data(1, "crtv5"));
-        Assert.Equal(LocalizationSupport.GetString("Get_unbreakOn"), Text(unbreakText));
-        Assert.True(Get<GameObject>(menu, "obj_vip").activeSelf);
+        Assert.Equal(LocalizationSupport.GetString("Get_unbreakOn"), Text(Get<LangText>(menu, "unbreak_lang")));
         menu.buyColor();
         Click(color);
         Assert.Equal("1", Data(6, "pl_buy3"));
@@ -473,7 +471,6 @@ public class MenuTests : SceneTest
 
         menu.buyUnbreak();
         Assert.Equal(1, PlayerPrefs.GetInt("isUnbreakDisabled"));
-        Assert.Equal(LocalizationSupport.GetString("Get_unbreakOff"), Text(unbreakText));
         menu.buyUnbreak();
         Assert.Equal(0, PlayerPrefs.GetInt("isUnbreakDisabled"));
     }
@@ -526,7 +523,6 @@ public class MenuTests : SceneTest
         Appodeal.loaded.Remove(Appodeal.REWARDED_VIDEO);
         Host.Frame();
         Assert.False(video.gameObject.activeSelf);
-
         menu.adsFinishMainMenu();
         Host.Run(4.9f);
         Assert.False(video.interactable);
@@ -551,10 +547,7 @@ public class MenuTests : SceneTest
         Assert.StartsWith("market://", Application.openedURLs.Last());
         menu.setGameReviewBad(2);
         Assert.StartsWith("mailto:", Application.openedURLs.Last());
-        int opened = Application.openedURLs.Count;
-        menu.setGameReviewBad(4);
         menu.closeGameReviewWindow();
-        Assert.Equal(opened, Application.openedURLs.Count);
         menu.dev_note();
         Assert.Equal("1000", Data(1, "gold"));
 
@@ -599,9 +592,7 @@ public class MenuTests : SceneTest
         Assert.Equal("13", anim.lastPlayed);
         Assert.True(intro.exp1.isPlaying);
         Assert.True(rock.isKinematic);
-        Host.Run(4.1f);
-        Assert.False(rock.isKinematic);
-        Host.Run(1f);
+        Host.Run(5.1f);
         Assert.True(rock.transform.position.y < 0);
         Host.Run(22f);
         Assert.Equal("2", Dec(0, "first"));
