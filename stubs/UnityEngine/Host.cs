@@ -84,7 +84,7 @@ namespace UnityEngine
         // Clears the scene, time, invokes, coroutines and input, for a new test or run.
         public static void Reset()
         {
-            foreach (var g in GameObject.all.ToList()) g.destroyed = true;
+            foreach (var g in GameObject.all.ToList()) { g.destroyed = true; foreach (var c in g.components) c.destroyed = true; }
             GameObject.all.Clear();
             invokes.Clear();
             coroutines.Clear();

@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 public class LangText : MonoBehaviour
 {
-    public string key;
+    public string key = "";
 
     public void updateString(string newKey)
     {
