@@ -1,0 +1,176 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.SceneManagement;
+using AppodealAds.Unity.Api;
+using Xunit;
+
+public class ShopTests : SceneTest
+{
+    UpgradeManager upgrades; UpgradePopup popup; ball_selection balls; GoalsManager goals; AdsManager ads;
+    UpdateStatus status; gold_scores scores; KeyText keys; MenuGame menu; InfoPopup info; CanvSwitch pages;
+    ButtonTimer videoTimer; GameObject tryFree, tryFreeUpg;
+
+    public ShopTests()
+    {
+        SceneManager.SetActiveForTest("start_game");
+        Scene.Add<SavingManager>();
+    }
+
+    static string Data(int obj, string key) { return SavingManager.getData(obj, key); }
+    static void Data(int obj, string key, object value) { SavingManager.setData(obj, key, value.ToString()); }
+
+    // The saved profile with this experience, read again as the menu scene reads it (which sets the player level).
+    static void Experience(int exp)
+    {
+        Data(1, "exp", exp);
+        SavingManager.saveData();
+        Scene.Add<SavingManager>();
+    }
+
+    static void Set(object o, string field, object value)
+    {
+        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
+    }
+
+    // A canvas page: its Animator, with the AnimDisable and CanvasGroup beside it.
+    static Animator Page(string name)
+    {
+        var go = new GameObject(name);
+        var anim = go.AddComponent<Animator>();
+        go.AddComponent<CanvasGroup>();
+        go.AddComponent<AnimDisable>().animChild = new Animator[0];
+        return anim;
+    }
+
+    static T With<T>(string name) where T : Component, new()
+    {
+        var go = new GameObject(name);
+        go.AddComponent<Text>();
+        return go.AddComponent<T>();
+    }
+
+    // Made asleep; `setup` sets what the scene holds in a special way, Fill the rest, a Text goes beside each LangText;
+    // then woken, as Awake reads those fields. Singletons are shared with later fills.
+    static T Add<T>(Action<T> setup = null, bool fill = true) where T : Component, new()
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        setup?.Invoke(c);
+        if (fill) Scene.Fill(c, 44);
+        foreach (var f in typeof(T).GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            if (f.GetValue(c) is LangText l && !l.GetComponent<Text>()) l.gameObject.AddComponent<Text>();
+        if (typeof(T).GetProperty("Instance", BindingFlags.Static | BindingFlags.Public) != null) Scene.shared[typeof(T)] = c;
+        go.SetActive(true);
+        return c;
+    }
+
+    static void Common()
+    {
+        Scene.shared[typeof(AnimDisable)] = Page("anim").GetComponent<AnimDisable>();
+        Add<AudioManager>();
+        Add<GameService>();
+        Appodeal.initialize("app-key", Appodeal.INTERSTITIAL | Appodeal.REWARDED_VIDEO, true);
+    }
+
+    // The menu scene "start_game" with the objects of the shop, the header, the balls, the goals and the ads.
+    void Menu()
+    {
+        Common();
+        pages = Add<CanvSwitch>(c => c.anims = Enumerable.Range(0, 44).Select(i => Page("page" + i)).ToArray());
+        Add<CameraFollowMenu>();
+        status = Add<UpdateStatus>(c =>
+        {
+            c.cart1_img = With<Image>("cart1"); c.cart2_img = With<Image>("cart2"); c.cart3_img = With<Image>("cart3");
+        });
+        keys = Add<KeyText>(c => c.gameObject.AddComponent<Text>());
+        scores = Add<gold_scores>();
+        popup = Add<UpgradePopup>(c => { c.item_level_text = With<LangText>("level").GetComponent<Text>(); c.item_desc_text = With<LangText>("desc").GetComponent<Text>(); });
+        upgrades = Add<UpgradeManager>();
+        info = Add<InfoPopup>();
+        videoTimer = Add<ButtonTimer>(c => c.gameObject.AddComponent<Text>());
+        tryFree = Page("try_for_free").gameObject; tryFreeUpg = Page("try_for_free_upg").gameObject;
+        menu = Add<MenuGame>(c => { Set(c, "timer_secords", videoTimer); Set(c, "try_for_free", tryFree); Set(c, "try_for_free_upg", tryFreeUpg); });
+        menu.enabled = false;   // its Start (start page, language, sign-in) belongs to the menu's own issue
+        goals = Add<GoalsManager>(c => c.goals_anim = Enumerable.Range(0, 40).Select(Goal).ToArray());
+        balls = Add<ball_selection>();
+        ads = Add<AdsManager>();
+        Host.Frame();
+    }
+
+    // A goal of the goals page: its slider shows "count / target"; goals without a count show a word.
+    static Animator Goal(int i)
+    {
+        int target = int.Parse(Data(4, "gl" + i.ToString("00")));
+        var anim = new GameObject("goal" + i).AddComponent<Animator>();
+        var slider = new GameObject("slider").AddComponent<Slider>();
+        slider.transform.SetParent(anim.transform);
+        var text = With<Text>("count");
+        text.transform.SetParent(slider.transform);
+        text.text = "0 / " + target;
+        if (target == 0) text.gameObject.AddComponent<LangText>();
+        return anim;
+    }
+
+    bool Shown(GameObject button) { return button.activeSelf; }
+
+    [Fact]
+    public void BuyingAnUpgradeTakesItsPriceAndRaisesTheStatUpToItsCap()
+    {
+        Experience(20000);                                  // level 12
+        Data(1, "gold", 2000);
+        Menu();
+        Assert.Equal("20%", upgrades.turning_speed_lvl.text);
+
+        upgrades.selectItem(2);                            // turning speed, step 1: 150 x 2
+        Assert.Equal("show", pages.anims[5].lastPlayed);
+        Assert.Equal("300", popup.item_cost.text);
+        Assert.True(Shown(popup.but_yes));
+        upgrades.buyItem();
+        Assert.Equal("1700", Data(1, "gold"));
+        Assert.Equal("2", Data(28, "x_sp_rot"));
+        Assert.Equal(7200f, float.Parse(Data(28, "speed_rot")));
+        Assert.Equal("-300", scores.text.text);
+        Assert.Equal("40%", upgrades.turning_speed_lvl.text);
+        Assert.Equal("upd_2", balls.abil_anim.lastPlayed);
+        Assert.Equal("hide", pages.anims[5].lastPlayed);
+        Assert.Equal("2,000", status.gold.text);
+        Host.Run(1f);
+        Assert.Equal("1,700", status.gold.text);
+
+        Data(28, "x_sp_rot", 4);                           // the last step, for level 12: 150 x 5
+        upgrades.selectItem(2);
+        Assert.Equal("750", popup.item_cost.text);
+        upgrades.buyItem();
+        Assert.Equal("950", Data(1, "gold"));
+        Assert.Equal("100%", upgrades.turning_speed_lvl.text);
+        Assert.False(upgrades.but2.interactable);
+    }
+
+    [Fact]
+    public void ThePopupRefusesBelowTheLevelAndWithTooLittleGold()
+    {
+        Data(1, "gold", 150);
+        Data(28, "x_dr", 2);                               // the second drag step needs level 2
+        Menu();
+        upgrades.selectItem(1);
+        Assert.True(Shown(popup.but_buy_exp));
+        Assert.False(Shown(popup.but_yes));
+        Assert.False(popup.item_cost.enabled);
+
+        Data(1, "crtv4", 1);                               // the exp booster is had already
+        upgrades.selectItem(1);
+        Assert.False(Shown(popup.but_buy_exp));
+        Assert.True(Shown(popup.but_cancel2));
+
+        Data(28, "x_dr", 1);                               // 100 x 2 gold, 150 had
+        upgrades.selectItem(1);
+        Assert.True(Shown(popup.but_watch_ad));
+        Assert.True(Shown(popup.but_buy_gold));
+        Assert.False(Shown(popup.but_yes));
+        Assert.Equal("150", Data(1, "gold"));
+    }
+}
