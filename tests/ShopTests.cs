@@ -173,4 +173,116 @@ public class ShopTests : SceneTest
         Assert.False(Shown(popup.but_yes));
         Assert.Equal("150", Data(1, "gold"));
     }
+
+    [Fact]
+    public void BuyingCartsAddsTenUpToTwenty()
+    {
+        Data(1, "gold", 100);
+        Menu();
+        Assert.False(status.cart1_img.enabled);
+        upgrades.selectItem(6);
+        Assert.Equal("50", popup.item_cost.text);
+        upgrades.buyItem();
+        Assert.Equal("10", Data(1, "crtv1"));
+        Assert.Equal("50", Data(1, "gold"));
+        Assert.Equal("1", Data(6, "imp_buy"));
+        Assert.True(status.cart1_img.enabled);
+        Assert.Equal("10", status.cart1_img.GetComponent<Text>().text);
+
+        Data(1, "crtv1", 21);
+        upgrades.selectItem(6);
+        Assert.True(Shown(popup.but_cancel2));
+        Assert.False(Shown(popup.but_yes));
+    }
+
+    [Fact]
+    public void TryingForFreeGivesTheUpgradeWithoutGoldOnce()
+    {
+        Data(1, "gold", 200);
+        Menu();
+        upgrades.selectItem(14);
+        Assert.Equal(LocalizationSupport.GetString("free"), popup.item_cost.text);
+        Assert.True(Shown(popup.but_yes));
+        upgrades.buyItem();
+        Assert.Equal("10", Data(1, "crtv1"));
+        Assert.Equal("1", Data(6, "freeImp"));
+        Assert.Contains("hide", tryFree.GetComponent<Animator>().triggers);
+
+        upgrades.selectItem(13);                           // the ability of ball 28
+        upgrades.buyItem();
+        Assert.Equal("2", Data(28, "x_abil"));
+        Assert.Equal(5f, float.Parse(Data(28, "abil_time")));
+        Assert.Equal("1", Data(6, "freeUpg"));
+        Assert.Contains("hide", tryFreeUpg.GetComponent<Animator>().triggers);
+        Assert.Equal("200", Data(1, "gold"));
+        Assert.Equal("-0", scores.text.text);
+
+        upgrades.selectItem(4);                            // the next is paid again: 100 x 2
+        upgrades.buyItem();
+        Assert.Equal("-200", scores.text.text);
+    }
+
+    [Fact]
+    public void BallsAreChosenOrBoughtByLevelAndGold()
+    {
+        Experience(3500);                                  // level 5
+        Data(1, "gold", 600);
+        Menu();
+        Assert.Contains("selected", balls.but_ball1.triggers);
+        Assert.Equal("locked", balls.but_ball3.lastPlayed);
+
+        balls.selectBall3();                               // level 10 needed
+        Assert.Equal(LocalizationSupport.GetString("info_b2"), info.body_item.GetComponent<Text>().text);
+        Assert.Equal("show", info.anim.lastPlayed);
+        Assert.Equal("28", Data(6, "pl_ball1"));
+
+        balls.selectBall2();
+        Assert.Equal("500", popup.item_cost.text);
+        upgrades.buyItem();
+        Assert.Equal("100", Data(1, "gold"));
+        Assert.Equal("2", Data(6, "pl_buy1"));
+        Assert.Equal("29", Data(6, "pl_ball1"));
+        Assert.Contains("selected", balls.but_ball2.triggers);
+        Assert.DoesNotContain("active", balls.but_ball2.triggers);
+
+        balls.selectBall1();                               // free
+        Assert.Equal("28", Data(6, "pl_ball1"));
+        balls.selectBall2();                               // bought: chosen at once
+        Assert.Equal("29", Data(6, "pl_ball1"));
+        Assert.Equal("100", Data(1, "gold"));
+
+        balls.selectBall4();                               // paid in the store: its page opens, nothing is bought
+        Assert.Equal("show", pages.anims[32].lastPlayed);
+        Assert.Equal("0", Data(6, "pl_buy3"));
+        Assert.Equal("29", Data(6, "pl_ball1"));
+    }
+
+    [Fact]
+    public void AFinishedRewardedVideoGivesEightyGoldAndRefreshesThePopup()
+    {
+        Data(1, "gold", 150);
+        Menu();
+        upgrades.selectItem(1);                            // 200 gold
+        Assert.True(Shown(popup.but_watch_ad));
+
+        ads.tryAdsPurchase();
+        Assert.Equal("230", Data(1, "gold"));
+        Assert.Equal("+80", scores.text.text);
+        Assert.True(Shown(popup.but_yes));
+        Assert.False(Shown(popup.but_watch_ad));
+
+        Appodeal.closeNextVideoEarly = true;
+        ads.tryAdsMainMenu();
+        Assert.Equal("230", Data(1, "gold"));
+
+        ads.tryAdsMainMenu();
+        Assert.Equal("310", Data(1, "gold"));
+        PlayerPrefs.Reload();
+        Scene.Add<SavingManager>();
+        Assert.Equal("310", Data(1, "gold"));
+
+        Appodeal.loaded.Clear();
+        ads.tryAdsMainMenu();
+        Assert.Equal("310", Data(1, "gold"));
+    }
 }
