@@ -17,6 +17,7 @@ public class ShopTests : SceneTest
     {
         SceneManager.SetActiveForTest("start_game");
         Scene.Add<SavingManager>();
+        Facebook.Unity.FB.events.Clear();
     }
 
     static string Data(int obj, string key) { return SavingManager.getData(obj, key); }
@@ -284,5 +285,66 @@ public class ShopTests : SceneTest
         Appodeal.loaded.Clear();
         ads.tryAdsMainMenu();
         Assert.Equal("310", Data(1, "gold"));
+    }
+
+    // A level scene: the in-game menu with its pages, the loader and the ads.
+    CanvSwitchGame Level(string name)
+    {
+        SceneManager.SetActiveForTest(name);
+        Common();
+        var gamePages = Add<CanvSwitchGame>(c => c.anims = Enumerable.Range(0, 14).Select(i => Page("page" + i)).ToArray());
+        Add<LangManager>();
+        Add<ReadyManager>().enabled = false;             // the run's start is not played here
+        Add<LoadManagerGame>();
+        ads = Add<AdsManager>();
+        Add<MenuInGame>();
+        Host.Frame();
+        return gamePages;
+    }
+
+    [Fact]
+    public void AnInterstitialIsShownBetweenRunsThenTheLevelRestarts()
+    {
+        var gamePages = Level("level_03");
+        Data(1, "gold", 120);
+        MenuInGame.Instance.yesAgain();
+        Assert.Equal("show", gamePages.anims[11].lastPlayed);   // the notice
+        Assert.Contains("show ads", Facebook.Unity.FB.events);
+        Assert.Equal(1, PlayerPrefs.GetInt("adsCloseIndex"));
+        Host.Run(2.8f);
+        Assert.Equal("hide", gamePages.anims[11].lastPlayed);
+        Assert.Equal("show", gamePages.anims[9].lastPlayed);    // loading
+        Host.Run(0.8f);
+        Assert.Equal("level_03", SceneManager.GetActiveScene().name);
+        Assert.False(MenuInGame.Instance);                      // the level was loaded again
+        PlayerPrefs.Reload();
+        Scene.Add<SavingManager>();
+        Assert.Equal("120", Data(1, "gold"));
+    }
+
+    [Fact]
+    public void FromTheThirdAdOnNoNoticeIsShownAndTheRunGoesToTheMenu()
+    {
+        PlayerPrefs.SetInt("adsCloseIndex", 2);
+        var gamePages = Level("level_03");
+        MenuInGame.Instance.finishToMenu();
+        Assert.True(ads.isSimpleAdDisplayed());
+        Assert.Null(gamePages.anims[11].lastPlayed);
+        Host.Run(1.6f);
+        Assert.Equal("start_game", SceneManager.GetActiveScene().name);
+    }
+
+    [Fact]
+    public void WithAdsBoughtNoInterstitialIsShown()
+    {
+        var gamePages = Level("level_03");
+        Data(6, "ad_buy", 1);
+        MenuInGame.Instance.finishToMenu();
+        Assert.False(ads.isSimpleAdDisplayed());
+        Assert.Contains("no show ads", Facebook.Unity.FB.events);
+        Assert.Equal("hide", gamePages.anims[12].lastPlayed);
+        Host.Run(0.8f);
+        Assert.Equal("start_game", SceneManager.GetActiveScene().name);
+        Assert.Equal(0, PlayerPrefs.GetInt("adsCloseIndex"));
     }
 }
