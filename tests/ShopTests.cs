@@ -109,7 +109,7 @@ public class ShopTests : SceneTest
         var anim = new GameObject("goal" + i).AddComponent<Animator>();
         var slider = new GameObject("slider").AddComponent<Slider>();
         slider.transform.SetParent(anim.transform);
-        var text = With<Text>("count");
+        var text = new GameObject("count").AddComponent<Text>();
         text.transform.SetParent(slider.transform);
         text.text = "0 / " + target;
         if (target == 0) text.gameObject.AddComponent<LangText>();
@@ -346,5 +346,42 @@ public class ShopTests : SceneTest
         Host.Run(0.8f);
         Assert.Equal("start_game", SceneManager.GetActiveScene().name);
         Assert.Equal(0, PlayerPrefs.GetInt("adsCloseIndex"));
+    }
+
+    Text GoalText(int i) { return goals.goals_anim[i].GetComponentInChildren<Text>(); }
+
+    [Fact]
+    public void ARefreshCompletesOneGoalWhosePresentGivesItsGold()
+    {
+        Data(1, "all_trees", 50);
+        Data(6, "gld_buy", 1);                             // goal 24
+        Data(6, "imp_buy", 1);                             // goal 39
+        Menu();
+        var play = GooglePlayGames.PlayGamesPlatform.Instance;
+        play.achievements.Clear();
+
+        goals.refreshAllGoals();
+        Assert.Equal("50 / 100", GoalText(1).text);
+        Assert.Equal(50f, goals.goals_anim[1].GetComponentInChildren<Slider>().value);
+        Assert.Equal("50 / 1000", GoalText(2).text);
+        Assert.Equal("0 / 30", GoalText(4).text);
+        Assert.Equal("1", Data(3, "gl24"));
+        Assert.Equal(LocalizationSupport.GetString("Done"), GoalText(24).text);
+        Assert.Equal("0", Data(3, "gl39"));
+        Assert.Empty(play.achievements);
+        Assert.Equal("unlock_show", info.anim.lastPlayed);
+        Assert.Equal(LocalizationSupport.GetString("gl25"), info.body_item2.GetComponent<Text>().text);
+
+        Social.localUser.Authenticate(ok => { });
+        info.closeInfo();                                  // the present opens
+        Assert.Equal("1000", Data(1, "gold"));
+        Assert.Equal("+1,000", scores.text.text);
+        Host.Run(1f);                                      // the refresh goes on from the next goal
+        Assert.Equal("done", goals.goals_anim[39].lastPlayed);
+        Assert.Equal(100.0, play.achievements["ACHIEVEMENT_ID_39"]);
+        Assert.Equal("2", Data(3, "gl39"));
+        Assert.Equal(LocalizationSupport.GetString("gl40"), info.body_item2.GetComponent<Text>().text);
+        play.RefuseSignInForTest(true);
+        play.RefuseSignInForTest(false);
     }
 }
