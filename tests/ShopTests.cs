@@ -384,4 +384,96 @@ public class ShopTests : SceneTest
         play.RefuseSignInForTest(true);
         play.RefuseSignInForTest(false);
     }
+
+    [Fact]
+    public void TheHeaderShowsTheProfileAndFollowsEachChange()
+    {
+        Experience(1250);                                  // level 3, the next at 2,250
+        Data(1, "gold", 1500);
+        Data(1, "crtv1", 20);
+        Menu();
+        Assert.Equal("1,500", status.gold.text);
+        Assert.Equal("1,250", status.exp.text);
+        Assert.EndsWith(" 3", status.current_level.text);
+        Assert.EndsWith(" 1,250 / 2,250", status.next_level.text);
+        Assert.Equal("20", status.cart1_img.GetComponent<Text>().text);
+        Assert.False(status.cart2_img.enabled);
+        Assert.True(status.but_exp.interactable);
+        Assert.Equal("3", keys.GetComponent<Text>().text);
+
+        scores.getGold("80");
+        Data(1, "gold", 1580);
+        Assert.Equal("+80", scores.text.text);
+        Assert.Equal("gold_get", status.anim.lastPlayed);
+        Host.Run(1f);
+        Assert.Equal("1,580", status.gold.text);
+
+        scores.getKey("5");
+        Data(1, "keys", 8);
+        Assert.Equal("+5", scores.text.text);
+        Assert.Equal("key_get", keys.anim.lastPlayed);
+        Assert.Equal("3", keys.GetComponent<Text>().text);
+        Host.Run(1f);
+        Assert.Equal("8", keys.GetComponent<Text>().text);
+        Host.Run(2f);
+        Assert.False(keys.anim.enabled);
+        Data(1, "keys", 7);
+        keys.updateKey();
+        Assert.Equal("7", keys.GetComponent<Text>().text);
+
+        Data(1, "crtv2", 10);
+        status.updateCart2();
+        Assert.Equal("10", status.cart2_img.GetComponent<Text>().text);
+        Data(1, "crtv4", 1);
+        status.updateCart4();
+        Assert.True(status.cart4_img.enabled);
+        Assert.False(status.but_exp.interactable);
+    }
+
+    [Fact]
+    public void TheVideoButtonWaitsFiveSeconds()
+    {
+        Menu();
+        var button = (Button)typeof(MenuGame).GetField("but_video", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+        menu.adsFinishMainMenu();
+        Host.Frame();
+        Assert.False(button.interactable);
+        Assert.Equal("5" + LocalizationSupport.GetString("timer_sec"), videoTimer.GetComponent<Text>().text);
+        Host.Run(4.5f);
+        Assert.Equal("1" + LocalizationSupport.GetString("timer_sec"), videoTimer.GetComponent<Text>().text);
+        Assert.False(button.interactable);
+        Host.Run(1f);
+        Assert.True(button.interactable);
+    }
+
+    [Fact]
+    public void TheStartPackageCountdownLowersItsPriceOverTwoDays()
+    {
+        Menu();
+        string hour = LocalizationSupport.GetString("timer_hour"), min = LocalizationSupport.GetString("timer_min");
+        void Back(double seconds)
+        {
+            PlayerPrefs.SetString("startPackageTime", DateTime.Parse(PlayerPrefs.GetString("startPackageTime")).AddSeconds(-seconds).ToString());
+        }
+        videoTimer.setupMinutesTimer();
+        Back(1830);                                        // opened 30.5 minutes ago
+        videoTimer.startMinutesTimer();
+        Host.Frame();
+        Assert.Equal("23" + hour + " 28" + min, videoTimer.GetComponent<Text>().text);
+        Assert.Equal("40%", videoTimer.discount.text);
+        Assert.Contains("23" + hour + " 28" + min, videoTimer.popup_text.text);
+
+        Back(86400);                                       // a day later: the second window
+        videoTimer.startMinutesTimer();
+        Host.Run(0.04f);
+        Assert.Equal(2, ButtonTimer.numberTimer);
+        Assert.Equal("45%", videoTimer.discount.text);
+        Assert.StartsWith("23" + hour, videoTimer.GetComponent<Text>().text);
+
+        Back(86400);                                       // and a day after that: the last price
+        videoTimer.startMinutesTimer();
+        Host.Frame();
+        Assert.Equal("50%", videoTimer.discount.text);
+        Assert.Equal(3, ButtonTimer.numberTimer);
+    }
 }
