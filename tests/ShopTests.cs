@@ -476,4 +476,20 @@ public class ShopTests : SceneTest
         Assert.Equal("50%", videoTimer.discount.text);
         Assert.Equal(3, ButtonTimer.numberTimer);
     }
+
+    [Fact]
+    public void TheFollowUsAdShowsAndClosesWithoutGold()
+    {
+        Menu();
+        Add<MapsManager>(c => { c.world_line = new Animator[0]; c.map_detail_time_text_anim = new Animator[0]; c.but_play_text = new LangText[0]; }, fill: false).enabled = false;
+        var block = (MeshCollider)typeof(AdsManager).GetField("blockAd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ads);
+        ads.showCustomAd();
+        Assert.Equal("show", pages.anims[38].lastPlayed);
+        Assert.True(block.enabled);
+        ads.closeCustomAd();
+        Assert.Equal("hide", pages.anims[38].lastPlayed);
+        Assert.False(block.enabled);
+        Assert.Equal("0", Data(1, "gold"));
+        Assert.Equal(0, PlayerPrefs.GetInt("custAd_network"));
+    }
 }
