@@ -31,10 +31,7 @@ public class ShopTests : SceneTest
         Scene.Add<SavingManager>();
     }
 
-    static void Set(object o, string field, object value)
-    {
-        o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
-    }
+    static FieldInfo Field(object o, string name) { return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic); }
 
     // A canvas page: its Animator, with the AnimDisable and CanvasGroup beside it.
     static Animator Page(string name)
@@ -82,19 +79,19 @@ public class ShopTests : SceneTest
     {
         Common();
         pages = Add<CanvSwitch>(c => c.anims = Enumerable.Range(0, 44).Select(i => Page("page" + i)).ToArray());
-        Add<CameraFollowMenu>();
+        Add<CameraFollowMenu>(c => c.gameObject.AddComponent<Animator>());
         status = Add<UpdateStatus>(c =>
         {
             c.cart1_img = With<Image>("cart1"); c.cart2_img = With<Image>("cart2"); c.cart3_img = With<Image>("cart3");
         });
-        keys = Add<KeyText>(c => c.gameObject.AddComponent<Text>());
+        keys = Add<KeyText>();
         scores = Add<gold_scores>();
         popup = Add<UpgradePopup>(c => { c.item_level_text = With<LangText>("level").GetComponent<Text>(); c.item_desc_text = With<LangText>("desc").GetComponent<Text>(); });
         upgrades = Add<UpgradeManager>();
         info = Add<InfoPopup>();
         videoTimer = Add<ButtonTimer>(c => c.gameObject.AddComponent<Text>());
         tryFree = Page("try_for_free").gameObject; tryFreeUpg = Page("try_for_free_upg").gameObject;
-        menu = Add<MenuGame>(c => { Set(c, "timer_secords", videoTimer); Set(c, "try_for_free", tryFree); Set(c, "try_for_free_upg", tryFreeUpg); });
+        menu = Add<MenuGame>(c => { Field(c, "timer_secords").SetValue(c, videoTimer); Field(c, "try_for_free").SetValue(c, tryFree); Field(c, "try_for_free_upg").SetValue(c, tryFreeUpg); });
         menu.enabled = false;   // its Start (start page, language, sign-in) belongs to the menu's own issue
         goals = Add<GoalsManager>(c => c.goals_anim = Enumerable.Range(0, 40).Select(Goal).ToArray());
         balls = Add<ball_selection>();
@@ -399,7 +396,7 @@ public class ShopTests : SceneTest
         Assert.Equal("20", status.cart1_img.GetComponent<Text>().text);
         Assert.False(status.cart2_img.enabled);
         Assert.True(status.but_exp.interactable);
-        Assert.Equal("3", keys.GetComponent<Text>().text);
+        Assert.Equal("3", keys.text.text);
 
         scores.getGold("80");
         Data(1, "gold", 1580);
@@ -412,14 +409,14 @@ public class ShopTests : SceneTest
         Data(1, "keys", 8);
         Assert.Equal("+5", scores.text.text);
         Assert.Equal("key_get", keys.anim.lastPlayed);
-        Assert.Equal("3", keys.GetComponent<Text>().text);
+        Assert.Equal("3", keys.text.text);
         Host.Run(1f);
-        Assert.Equal("8", keys.GetComponent<Text>().text);
+        Assert.Equal("8", keys.text.text);
         Host.Run(2f);
         Assert.False(keys.anim.enabled);
         Data(1, "keys", 7);
         keys.updateKey();
-        Assert.Equal("7", keys.GetComponent<Text>().text);
+        Assert.Equal("7", keys.text.text);
 
         Data(1, "crtv2", 10);
         status.updateCart2();
@@ -434,7 +431,7 @@ public class ShopTests : SceneTest
     public void TheVideoButtonWaitsFiveSeconds()
     {
         Menu();
-        var button = (Button)typeof(MenuGame).GetField("but_video", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+        var button = (Button)Field(menu, "but_video").GetValue(menu);
         menu.adsFinishMainMenu();
         Host.Frame();
         Assert.False(button.interactable);
@@ -482,7 +479,7 @@ public class ShopTests : SceneTest
     {
         Menu();
         Add<MapsManager>(c => { c.world_line = new Animator[0]; c.map_detail_time_text_anim = new Animator[0]; c.but_play_text = new LangText[0]; }, fill: false).enabled = false;
-        var block = (MeshCollider)typeof(AdsManager).GetField("blockAd", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ads);
+        var block = (MeshCollider)Field(ads, "blockAd").GetValue(ads);
         ads.showCustomAd();
         Assert.Equal("show", pages.anims[38].lastPlayed);
         Assert.True(block.enabled);

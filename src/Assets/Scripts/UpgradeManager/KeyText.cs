@@ -5,12 +5,11 @@ public class KeyText : MonoBehaviour
 {
     public static KeyText Instance { get; private set; }
     public Animator anim;
-    Text text;
+    public Text text;
 
     void Awake()
     {
         Instance = this;
-        text = GetComponent<Text>();
     }
 
     void Start()
