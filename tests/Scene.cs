@@ -13,7 +13,7 @@ public abstract class SceneTest : IDisposable
 {
     protected SceneTest()
     {
-        Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "hexa-ball-tests"));
+        Environment.SetEnvironmentVariable("UNITY_PREFS_DIR", Path.Combine(Path.GetTempPath(), "hexa-ball-tests-" + Environment.ProcessId));
         Environment.SetEnvironmentVariable("LC_ALL", null);
         Environment.SetEnvironmentVariable("LANG", "en_US.UTF-8");
         System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
@@ -22,6 +22,11 @@ public abstract class SceneTest : IDisposable
         PlayerPrefs.DeleteAll();
         Host.Reset();
         AppodealAds.Unity.Api.Appodeal.Reset();
+        GooglePlayGames.PlayGamesPlatform.Instance.ResetForTest();
+        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
+        Facebook.Unity.FB.events.Clear();
+        UnityEngine.Analytics.Analytics.events.Clear();
+        Assets.SimpleAndroidNotifications.NotificationManager.sent.Clear();
         Application.platform = RuntimePlatform.Android;
         Application.openedURLs.Clear();
         Scene.shared.Clear();

@@ -475,7 +475,7 @@ public class ShopTests : SceneTest
     }
 
     [Fact]
-    public void TheFollowUsAdShowsAndClosesWithoutGold()
+    public void TheFollowUsAdGivesItsGoldOnceAndOpensThePage()
     {
         Menu();
         Add<MapsManager>(c => { c.world_line = new Animator[0]; c.map_detail_time_text_anim = new Animator[0]; c.but_play_text = new LangText[0]; }, fill: false).enabled = false;
@@ -488,5 +488,12 @@ public class ShopTests : SceneTest
         Assert.False(block.enabled);
         Assert.Equal("0", Data(1, "gold"));
         Assert.Equal(0, PlayerPrefs.GetInt("custAd_network"));
+
+        ads.selectCustomAd();
+        Assert.Equal("50", Data(1, "gold"));
+        Assert.Equal(AdsManager.custAd_en, Application.openedURLs.Last());
+        Assert.Equal(1, PlayerPrefs.GetInt("custAd_network"));
+        ads.selectCustomAd();
+        Assert.Equal("50", Data(1, "gold"));
     }
 }

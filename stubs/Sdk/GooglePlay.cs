@@ -108,6 +108,8 @@ namespace GooglePlayGames
 
         // Only a test's own call refuses the sign-in; it also signs out.
         public void RefuseSignInForTest(bool refuse) { this.refuse = refuse; if (refuse) signedIn = false; }
+        // Signed out, with nothing reported: for a new test.
+        public void ResetForTest() { signedIn = refuse = false; scores.Clear(); achievements.Clear(); screens.Clear(); }
 
         public ILocalUser localUser => this;
         public bool authenticated => signedIn;

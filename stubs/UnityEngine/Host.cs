@@ -90,6 +90,7 @@ namespace UnityEngine
             coroutines.Clear();
             quit = false;
             fixedAccum = 0;
+            frameTime = 0.02f;
             Time.Reset();
             Input.Reset();
             SceneManager.Reset();
