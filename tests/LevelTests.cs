@@ -113,4 +113,138 @@ public class LevelTests : SceneTest
         Assert.True(player.GetComponent<Rigidbody>().velocity.z < 0);
         Assert.InRange(Get<GameTimer>().getTimerTime(), 1f, 1.6f);
     }
+
+    void StartRun(string level = "level_03", params Component[] extra)
+    {
+        BuildLevel(level, extra);
+        Host.Run(0.3f);
+        Get<ReadyManager>().setReady();
+        Host.Run(3.2f);
+    }
+
+    void Touch(Collider button, string tag)
+    {
+        var cm = Get<ControlManager>();
+        Set(cm, "touchInputMask", (LayerMask)1);
+        button.tag = tag;
+        button.enabled = true;
+        cm.transform.position = new Vector3(0, 100, 0);
+        button.transform.position = cm.transform.position + new Vector3(0, 0, 10);
+        Input.AddTouch(new Vector2(Screen.width / 2f, Screen.height / 2f), TouchPhase.Began);
+        Host.Frame();
+        button.enabled = false;
+    }
+
+    [Fact]
+    public void OwnedBoostersShowSetTheMultipliersAndOneOfEachIsUsed()
+    {
+        BuildLevel();
+        SavingManager.setData(1, "crtv1", "1");
+        SavingManager.setData(1, "crtv2", "3");
+        SavingManager.setData(1, "crtv4", "1");
+        SavingManager.setData(1, "crtv5", "1");
+        var menu = Get<MenuInGame>();
+        Host.Run(0.3f);
+        Assert.Equal("1.15", SavingManager.getData(1, "mul1"));
+        Assert.Equal("1.15", SavingManager.getData(1, "mul2"));
+        Assert.Equal("1", SavingManager.getData(1, "mul3"));
+        Assert.Equal(Read<Color32>(menu, "white"), (Color32)Read<Image>(menu, "cart4a").color);
+        var numbers = Get<NumbersManager>().SprImages;
+        Assert.Same(numbers[3], Read<Image>(menu, "cart2s0a").sprite);
+
+        Get<ReadyManager>().setReady();
+        Assert.Equal("0", SavingManager.getData(1, "crtv1"));
+        Assert.Equal("2", SavingManager.getData(1, "crtv2"));
+        Assert.Equal("1", SavingManager.getData(1, "crtv4"));
+        Assert.Equal("2", SavingManager.getData(1, "mul4"));
+        Assert.Same(numbers[2], Read<Image>(menu, "cart2s0").sprite);
+    }
+
+    [Fact]
+    public void ControlsChosenBeforeTheStartAndInPauseAreKept()
+    {
+        BuildLevel();
+        Host.Run(0.3f);
+        var menu = Get<MenuInGame>();
+        var cm = Get<ControlManager>();
+        menu.setControl1();
+        Assert.Equal("1", SavingManager.getDecData(0, "control"));
+        Assert.False(cm.control_left.enabled);
+        Assert.True(Get<player_control_mobile>().enabled);
+        Assert.False(Get<canv_control>().but1.interactable);
+        Assert.True(Get<start_place>().getControl1());
+
+        Get<ReadyManager>().setReady();
+        Host.Run(3.2f);
+        menu.setMenu();
+        menu.setControl2ingame();
+        Assert.Equal("2", SavingManager.getDecData(0, "control"));
+        Assert.True(cm.control_left.enabled && cm.control_right.enabled);
+        Assert.False(Get<player_control_mobile>().enabled);
+        Assert.False(Read<Button>(menu, "butControl2").interactable);
+    }
+
+    [Fact]
+    public void MenuButtonPausesAndClosingCountsDownTwoSeconds()
+    {
+        StartRun();
+        var cm = Get<ControlManager>();
+        var music = Get<AudioManager>().music;
+        Assert.True(music.isPlaying);
+        Touch(cm.spr_menu_col, "menu");
+        Assert.Equal(0f, Time.timeScale);
+        Assert.True(music.isPaused);
+        Assert.Equal("show", Page(1));
+        Assert.False(cm.spr_menu.enabled);
+
+        Get<MenuInGame>().closeMenu();
+        Host.Run(1.9f);
+        Assert.Equal(0f, Time.timeScale);
+        Host.Run(0.2f);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.True(music.isPlaying);
+        Assert.True(cm.spr_menu.enabled);
+    }
+
+    [Fact]
+    public void RestartAfterTheStartBanksTheRunShowsTheAdAndReloads()
+    {
+        AppodealAds.Unity.Api.Appodeal.initialize("key", 0, true);
+        StartRun();
+        bool reloaded = false;
+        SceneManager.builders["level_03"] = () => reloaded = true;
+        SavingManager.setData(0, "gold", "7");
+        var menu = Get<MenuInGame>();
+        menu.setMenu();
+        menu.setRestart();
+        Assert.Equal("show", Page(2));
+        menu.noRestart();
+        Assert.Equal("show", Page(1));
+        menu.setRestart();
+        menu.yesRestart();
+        Assert.Equal("show", Page(5));
+        Assert.Equal("7", Get<GameScores>().total_gold.text);
+        Assert.Equal("7", SavingManager.getData(1, "gold"));
+        Host.Run(3.1f);
+        Assert.Equal("show", Page(11));
+        Host.Run(4f);
+        Assert.True(reloaded);
+    }
+
+    [Fact]
+    public void LeavingBeforeTheStartLoadsTheMenuWithoutAScorePage()
+    {
+        BuildLevel();
+        Host.Run(0.3f);
+        var menu = Get<MenuInGame>();
+        menu.setMenuReady();
+        menu.setToMenu();
+        menu.closeToMenu();
+        Assert.Equal("show", Page(1));
+        menu.setToMenu();
+        menu.yesToMenu();
+        Host.Run(1f);
+        Assert.NotEqual("show", Page(5));
+        Assert.Equal("start_game", SceneManager.GetActiveScene().name);
+    }
 }
