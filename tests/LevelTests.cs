@@ -21,15 +21,20 @@ public class LevelTests : SceneTest
         typeof(Anim_Start_Control), typeof(training_start_intro), typeof(player_EnemyBoom), typeof(player_enemy_help), typeof(player_boom) };
     static readonly Type[] playerParts = {
         typeof(player_control), typeof(player_affect), typeof(player_control_mobile), typeof(player_down), typeof(player_jump),
-        typeof(player_speed), typeof(player_protected), typeof(player_teleport) };
+        typeof(player_speed), typeof(player_protected), typeof(player_teleport), typeof(player_abil2), typeof(player_abil3) };
 
     // A level scene: the managers, canvases and the player, filled as the scene would, then woken together.
-    void BuildLevel(string level = "level_03", params Component[] extra)
+    void BuildLevel(string level = "level_03", params Type[] extra)
     {
+        var gp = GooglePlayGames.PlayGamesPlatform.Activate();
+        gp.RefuseSignInForTest(true);
+        gp.RefuseSignInForTest(false);
+        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
         SceneManager.SetActiveForTest(level);
         new GameObject("Saving").AddComponent<SavingManager>();
         root = new GameObject("Level");
         root.SetActive(false);
+        Scene.shared[typeof(AnimDisable)] = Part("popup").GetComponent<AnimDisable>();
         for (int i = 0; i < pages.Length; i++) pages[i] = Part("page" + i).GetComponent<Animator>();
         foreach (var t in managers) Add(t, Part(t.Name));
         player = Part("Player");
@@ -41,8 +46,16 @@ public class LevelTests : SceneTest
         Set(Get<CanvSwitchGame>(), "anims", pages);
         Set(Get<Anim_Start_Control>(), "canv_text", Part("canv_text").GetComponent<Animator>());
         Set(Get<Anim_Start_Control>(), "canv_skip", Part("canv_skip").GetComponent<Animator>());
-        made.AddRange(extra);
+        foreach (var t in extra)
+        {
+            var go = Part(t.Name);
+            go.AddComponent<MeshCollider>();
+            go.AddComponent<BoxCollider>();
+            go.AddComponent<SphereCollider>();
+            Add(t, go);
+        }
         foreach (var c in made.ToList()) Scene.Fill(c, 14);
+        Get<PlayerRecording>().lastBreakPoint.AddComponent<BoxCollider>();
         foreach (var l in Resources<LangText>()) if (l.GetComponent<Text>() == null) l.gameObject.AddComponent<Text>();
         root.SetActive(true);
     }
@@ -114,12 +127,12 @@ public class LevelTests : SceneTest
         Assert.InRange(Get<GameTimer>().getTimerTime(), 1f, 1.6f);
     }
 
-    void StartRun(string level = "level_03", params Component[] extra)
+    void StartRun(string level = "level_03", params Type[] extra)
     {
         BuildLevel(level, extra);
         Host.Run(0.3f);
         Get<ReadyManager>().setReady();
-        Host.Run(3.2f);
+        Host.Run(4.2f);
     }
 
     void Touch(Collider button, string tag)
@@ -246,5 +259,120 @@ public class LevelTests : SceneTest
         Host.Run(1f);
         Assert.NotEqual("show", Page(5));
         Assert.Equal("start_game", SceneManager.GetActiveScene().name);
+    }
+
+    // A coin as the level holds it: the moving holder with the pickup inside.
+    gold_pickup Coin()
+    {
+        var holder = new GameObject("coin");
+        holder.AddComponent<SphereCollider>();
+        Scene.Fill(holder.AddComponent<getItemMove>());
+        var coin = new GameObject("gold");
+        coin.transform.SetParent(holder.transform);
+        coin.AddComponent<SphereCollider>();
+        return Scene.Fill(coin.AddComponent<gold_pickup>());
+    }
+
+    [Fact]
+    public void FinishingInGoldTimeKeepsTheRecordAndShowsTheScorePage()
+    {
+        BuildLevel();
+        GooglePlayGames.PlayGamesPlatform.Instance.Authenticate(ok => { });
+        SavingManager.setData(10, "t1", "5");
+        SavingManager.setData(10, "t2", "8");
+        SavingManager.setData(10, "t3", "12");
+        Host.Run(0.3f);
+        Get<ReadyManager>().setReady();
+        Host.Run(6f);
+        SavingManager.setData(0, "all_trees", "4");
+        SavingManager.setData(0, "gold", "9");
+        SavingManager.setData(0, "getArt", "1");
+        var finish = new GameObject("finish").AddComponent<GameFinish>();
+        finish.gameObject.AddComponent<BoxCollider>();
+        Host.Trigger(finish, player.GetComponent<SphereCollider>());
+
+        var scores = Get<GameScores>();
+        Assert.Same(scores.medals[0], scores.medals_image.sprite);
+        Assert.InRange(float.Parse(SavingManager.getData(10, "time")), 2.9f, 3.1f);
+        Assert.Equal("1", SavingManager.getData(10, "enm"));
+        Assert.Equal("1", SavingManager.getData(1, "all_mdl"));
+        Assert.Equal("1", SavingManager.getData(10, "artfct"));
+        Host.Run(1f);
+        Assert.Equal("show", Page(5));
+        Assert.Equal("4", scores.broken_trees.text);
+        Assert.Equal("110", scores.medal.text);
+        Assert.Equal("114", scores.total_exp.text);
+        Assert.Equal("9", scores.total_gold.text);
+        Assert.True(scores.new_best_time.enabled);
+        Assert.Equal("0301010", SavingManager.getData(6, "lvl_upd"));
+        Assert.True(GooglePlayGames.PlayGamesPlatform.Instance.scores.ContainsKey("LEADERBOARD_ID_LEVEL_03"));
+        Assert.Equal("9", SavingManager.getData(1, "gold"));
+    }
+
+    [Fact]
+    public void TheLastLevelPlaysTheCreditsThenTheScorePage()
+    {
+        StartRun("level_19", typeof(GameFinishFinal));
+        var final = Get<GameFinishFinal>();
+        Host.Trigger(final, player.GetComponent<SphereCollider>());
+        Assert.True(final.timeLine.playing);
+        Assert.True(final.GetComponentInChildren<AudioSource>().isPlaying);
+        Assert.True(Get<AudioManager>().music.isPaused);
+        Host.Run(6.1f);
+        Assert.Equal("show", final.anim_canv.lastPlayed);
+        Assert.NotEqual("show", Page(5));
+        Host.Run(22f);
+        Assert.Equal("hide", final.anim_music.lastPlayed);
+        Assert.Equal("show", Page(5));
+    }
+
+    [Fact]
+    public void GameOverWithoutACheckpointShowsTheScorePage()
+    {
+        StartRun("level_03", typeof(TriggerGameOver));
+        Host.Trigger(Get<TriggerGameOver>(), player.GetComponent<SphereCollider>());
+        Assert.Equal("show", Page(6));
+        Host.Run(0.6f);
+        Assert.Equal("show", Page(5));
+        Assert.Equal(0f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ContinueForGoldPutsBackThePickupsAndThePlayerAndASecondDeathIsFree()
+    {
+        StartRun();
+        SavingManager.setData(10, "artfct", "1");
+        SavingManager.setData(1, "gold", "30");
+        var coin = Coin();
+        var rb = player.GetComponent<Rigidbody>();
+        rb.useGravity = false;
+        rb.drag = 0;
+        rb.velocity = new Vector3(0, 0, -10);
+        var menu = Get<MenuInGame>();
+        menu.setCheckpoint(1);
+        float at = player.transform.position.z;
+        Host.Run(2f);
+        Host.Trigger(coin, player.GetComponent<SphereCollider>());
+        Assert.False(coin.rend1.enabled);
+        menu.setGameOver(true);
+        Host.Run(0.6f);
+        Assert.Equal("show", Page(10));
+        Assert.True(Read<Button>(menu, "butCheckpointMoney").interactable);
+        menu.checkpointGoCoins();
+        Assert.Equal("5", SavingManager.getData(1, "gold"));
+        Host.Run(0.6f);
+        Assert.True(coin.rend1.enabled);
+        Assert.Equal("show", Page(0));
+        Assert.InRange(player.transform.position.z, at - 3f, at);
+        Assert.Equal(-10f, rb.velocity.z);
+        Assert.Equal(1f, Time.timeScale);
+
+        menu.setGameOver(true);
+        Host.Run(0.6f);
+        Assert.Equal("show", Page(9));
+        Assert.NotEqual("show", Page(10));
+        Host.Run(0.5f);
+        Assert.Equal("show", Page(0));
+        Assert.Equal("5", SavingManager.getData(1, "gold"));
     }
 }

@@ -109,7 +109,7 @@ namespace UnityEngine
         public static void Send(GameObject target, string message, params object[] args)
         {
             foreach (var m in target.components.OfType<MonoBehaviour>().ToList())
-                if (m.live || message.StartsWith("OnBecame")) m.Message(message, args);
+                if (m.live || message.StartsWith("OnBecame") || (m.awoken && target.activeInHierarchy && (message.StartsWith("OnTrigger") || message.StartsWith("OnCollision")))) m.Message(message, args);
         }
         public static void Click(UI.Button button) { button.onClick.Invoke(); }
     }

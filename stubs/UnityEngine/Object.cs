@@ -38,8 +38,7 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
-            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>())
-                .Where(c => !(c is Behaviour b) || b.enabled).ToArray();
+            return GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
     }
 
