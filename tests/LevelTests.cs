@@ -54,10 +54,12 @@ public class LevelTests : SceneTest
             go.AddComponent<SphereCollider>();
             Add(t, go);
         }
+        Get<PlayerRecording>().pl_record_obj = Enumerable.Range(0, 200).Select(i => new GameObject("rec").transform).ToArray();
         foreach (var c in made.ToList()) Scene.Fill(c, 14);
         Get<PlayerRecording>().lastBreakPoint.AddComponent<BoxCollider>();
         foreach (var l in Resources<LangText>()) if (l.GetComponent<Text>() == null) l.gameObject.AddComponent<Text>();
         root.SetActive(true);
+        Pickup<item_artifact>();
     }
 
     GameObject Part(string name)
@@ -130,6 +132,11 @@ public class LevelTests : SceneTest
     void StartRun(string level = "level_03", params Type[] extra)
     {
         BuildLevel(level, extra);
+        StartRunReady();
+    }
+
+    void StartRunReady()
+    {
         Host.Run(0.3f);
         Get<ReadyManager>().setReady();
         Host.Run(4.2f);
@@ -145,7 +152,7 @@ public class LevelTests : SceneTest
         button.transform.position = cm.transform.position + new Vector3(0, 0, 10);
         Input.AddTouch(new Vector2(Screen.width / 2f, Screen.height / 2f), TouchPhase.Began);
         Host.Frame();
-        button.enabled = false;
+        button.transform.position = Vector3.zero;
     }
 
     [Fact]
@@ -261,16 +268,18 @@ public class LevelTests : SceneTest
         Assert.Equal("start_game", SceneManager.GetActiveScene().name);
     }
 
-    // A coin as the level holds it: the moving holder with the pickup inside.
-    gold_pickup Coin()
+    // A pickup as the level holds it: the moving holder with the item inside.
+    T Pickup<T>() where T : MonoBehaviour, new()
     {
-        var holder = new GameObject("coin");
+        var holder = new GameObject("holder");
         holder.AddComponent<SphereCollider>();
         Scene.Fill(holder.AddComponent<getItemMove>());
-        var coin = new GameObject("gold");
-        coin.transform.SetParent(holder.transform);
-        coin.AddComponent<SphereCollider>();
-        return Scene.Fill(coin.AddComponent<gold_pickup>());
+        var item = new GameObject(typeof(T).Name);
+        item.transform.SetParent(holder.transform);
+        item.AddComponent<SphereCollider>();
+        item.AddComponent<ParticleSystem>();
+        item.AddComponent<MeshRenderer>();
+        return Scene.Fill(item.AddComponent<T>());
     }
 
     [Fact]
@@ -341,9 +350,8 @@ public class LevelTests : SceneTest
     public void ContinueForGoldPutsBackThePickupsAndThePlayerAndASecondDeathIsFree()
     {
         StartRun();
-        SavingManager.setData(10, "artfct", "1");
         SavingManager.setData(1, "gold", "30");
-        var coin = Coin();
+        var coin = Pickup<gold_pickup>();
         var rb = player.GetComponent<Rigidbody>();
         rb.useGravity = false;
         rb.drag = 0;
@@ -374,5 +382,109 @@ public class LevelTests : SceneTest
         Host.Run(0.5f);
         Assert.Equal("show", Page(0));
         Assert.Equal("5", SavingManager.getData(1, "gold"));
+    }
+
+    [Fact]
+    public void ACheckpointKeepsTheTimerMusicAndRocksForAContinueByKey()
+    {
+        StartRun("level_05", typeof(level_05_rocks));
+        var rocks = Read<Rigidbody[]>(Get<level_05_rocks>(), "rocks");
+        rocks[0].isKinematic = true;
+        rocks[0].transform.position = new Vector3(1, 2, 3);
+        var music = Get<AudioManager>().music;
+        music.time = 12f;
+        var menu = Get<MenuInGame>();
+        menu.setCheckpoint(1);
+        Host.Run(0.3f);
+        float saved = Get<GameTimer>().getTimerTime();
+        rocks[0].isKinematic = false;
+        rocks[1].gameObject.SetActive(false);
+        music.time = 30f;
+        Host.Run(3f);
+        menu.setGameOver(false);
+        Host.Run(0.6f);
+        menu.checkpointGoKey();
+        Assert.Equal("2", SavingManager.getData(1, "keys"));
+        Host.Run(0.6f);
+        Assert.True(rocks[0].isKinematic);
+        Assert.Equal(new Vector3(1, 2, 3), rocks[0].transform.position);
+        Assert.True(rocks[1].gameObject.activeSelf);
+        Assert.Equal(12f, music.time);
+        Assert.True(music.isPlaying);
+        Assert.InRange(Get<GameTimer>().getTimerTime(), saved - 0.3f, saved + 0.4f);
+    }
+
+    [Fact]
+    public void BuyingKeysInALevelAddsThemOnlyWhenPaid()
+    {
+        StartRun();
+        var menu = Get<MenuInGame>();
+        var button = new GameObject("buy").AddComponent<UnityEngine.Purchasing.IAPButton>();
+        button.onPurchaseComplete.AddListener(p => menu.buyKey2());
+        button.onPurchaseFailed.AddListener((p, r) => menu.stopPurchaseIndicator());
+        menu.setGameOver(false);
+        menu.checkpointSkip();
+        SavingManager.setData(1, "keys", "0");
+        menu.setupEventPurchaseIndicator();
+        Assert.Equal("show", Page(12));
+        button.PurchaseProduct();
+        Assert.Equal("hide", Page(12));
+        Assert.Equal("0", SavingManager.getData(1, "keys"));
+
+        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(true);
+        menu.setupEventPurchaseIndicator();
+        button.PurchaseProduct();
+        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
+        Assert.Equal("hide", Page(13));
+        Assert.Equal("hide", Page(12));
+        PlayerPrefs.Reload();
+        new GameObject().AddComponent<SavingManager>();
+        Assert.Equal("25", SavingManager.getData(1, "keys"));
+        Assert.Equal("1", SavingManager.getData(6, "key_buy"));
+        Assert.Equal("1", SavingManager.getData(6, "ad_buy"));
+    }
+
+    [Fact]
+    public void TheAbilityButtonJumpsThenCoolsDown()
+    {
+        BuildLevel();
+        SavingManager.setData(6, "pl_ball1", "29");
+        SavingManager.setData(1, "crtv3", "1");
+        StartRunReady();
+        var cm = Get<ControlManager>();
+        Touch(cm.spr_abil_col, "ability");
+        Assert.True(Get<AudioManager>().item_jump.isPlaying);
+        Assert.False(cm.spr_abil_col.enabled);
+        Host.Run(14.9f);
+        Assert.False(cm.spr_abil_col.enabled);
+        Host.Run(0.2f);
+        Assert.True(cm.spr_abil_col.enabled);
+    }
+
+    [Fact]
+    public void CoinsAndStarsShowOnTheCountersAndTheMissionCountsAgainstItsGoal()
+    {
+        BuildLevel();
+        SavingManager.setDecData(0, "isSpecOn", "1");
+        var mission = Get<SpecialMission>();
+        mission.currentMission = SpecialMission.missionType.collect;
+        mission.specGoal = 105;
+        StartRunReady();
+        var numbers = Get<NumbersManager>().SprImages;
+        var scores = Get<IngameScores>();
+        Assert.Equal(new[] { numbers[1], numbers[0], numbers[5] }, new[] { scores.specG1.sprite, scores.specG2.sprite, scores.specG3.sprite });
+        var hit = player.GetComponent<SphereCollider>();
+        var (coin, star, energy) = (Pickup<gold_pickup>(), Pickup<item_star>(), Pickup<spec_energy_pickup>());
+        Host.Frame();
+        Host.Trigger(coin, hit);
+        Assert.Equal("1", SavingManager.getData(0, "gold"));
+        Assert.Same(numbers[1], scores.gld1.sprite);
+        Assert.Equal("show", Get<IngameScoresShow>().gold2_anim.lastPlayed);
+        SavingManager.setData(0, "ex_stars", "12");
+        Host.Trigger(star, hit);
+        Assert.Equal(new[] { numbers[1], numbers[2] }, new[] { scores.ex1.sprite, scores.ex2.sprite });
+        Host.Trigger(energy, hit);
+        Assert.Same(numbers[1], scores.spec3.sprite);
+        Assert.Equal(1, scores.getSpecCount());
     }
 }

@@ -82,8 +82,8 @@ namespace UnityEngine
         public float time { get; set; }
         public bool isPlaying { get; private set; }
         public bool isPaused { get; private set; }
-        public void Play() { isPlaying = true; isPaused = false; time = 0; }
-        public void Stop() { isPlaying = false; isPaused = false; }
+        public void Play() { isPlaying = true; isPaused = false; }
+        public void Stop() { isPlaying = false; isPaused = false; time = 0; }
         public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
         public void UnPause() { if (isPaused) { isPlaying = true; isPaused = false; } }
     }
