@@ -487,4 +487,100 @@ public class LevelTests : SceneTest
         Assert.Same(numbers[1], scores.spec3.sprite);
         Assert.Equal(1, scores.getSpecCount());
     }
+
+    [Fact]
+    public void TheTrainingLevelWalksItsStepsThenStartsTheRun()
+    {
+        BuildLevel("level_00");
+        SavingManager.setDecData(0, "quality", "2");
+        var intro = Get<training_start_intro>();
+        var step1 = Read<GameObject[]>(intro, "step1_obj")[0];
+        step1.SetActive(false);
+        var ready = Get<ReadyManager>();
+        Host.Run(5.7f);
+        Assert.Equal("train02", Read<LangText>(Get<Anim_Start_Control>(), "lang_text").GetComponent<Text>().text);
+        ready.skipStartIntro();
+        Host.Run(1.1f);
+        Assert.True(step1.activeSelf);
+        Assert.Equal("train1", Get<Anim_Start_Control>().GetComponent<Animator>().lastPlayed);
+        Host.Run(3.3f);
+        Assert.Equal("show", Page(8));
+        Assert.Equal("train2_h", ready.header_text.GetComponent<Text>().text);
+        Assert.Equal(0f, Time.timeScale);
+        foreach (float wait in new[] { 2.1f, 0.6f, 0.6f, 2.1f })
+        {
+            ready.stopDescription();
+            Host.Run(wait);
+        }
+        Assert.Equal("train3", Read<Animator[]>(intro, "step3_anim")[0].lastPlayed);
+        Assert.Equal("selected", Get<canv_control>().anim_but2.lastPlayed);
+        Assert.Equal("0", SavingManager.getDecData(0, "quality"));
+        ready.stopDescription();
+        Host.Frame();
+        Assert.Equal("hide", Get<canv_control>().GetComponent<Animator>().lastPlayed);
+        Assert.Equal("train9", Read<Animator[]>(intro, "step9_anim")[0].lastPlayed);
+        Assert.Equal("2", SavingManager.getDecData(0, "first"));
+        Host.Run(4f);
+        Assert.True(Get<GameTimer>().getTimerTime() > 0.5f);
+    }
+
+    [Fact]
+    public void LevelTriggersHintsSlowMotionAndObjectsAndTheUnlockRepair()
+    {
+        BuildLevel();
+        SavingManager.setDecData(23, "hlp3", "2");
+        SavingManager.setDecData(0, "sel_stage", "2");
+        SavingManager.setData(6, "lvls_unlck", "3");
+        new GameObject("errorsave").AddComponent<errorsave>();
+        GameObject Trigger(string name) { var g = new GameObject(name); g.AddComponent<SphereCollider>(); g.AddComponent<BoxCollider>(); return g; }
+        var help = Trigger("help").AddComponent<HelpInfo>();
+        help.currentType = HelpInfo.helpType.water;
+        var slow = Trigger("slow").AddComponent<slowMoTime>();
+        var hide = Trigger("hide").AddComponent<Trigger_lvl14_1>();
+        var show = Trigger("show").AddComponent<Trigger_lvl14_2>();
+        hide.obj = show.obj = new GameObject("bridge");
+        Host.Frame();
+        Assert.Equal("4", SavingManager.getData(6, "lvls_unlck"));
+        var hit = player.GetComponent<SphereCollider>();
+        Host.Trigger(help, hit);
+        Assert.Equal("3", SavingManager.getDecData(23, "hlp3"));
+        Host.Trigger(slow, hit);
+        Assert.False(slow.GetComponent<BoxCollider>().enabled);
+        Host.Trigger(hide, hit);
+        Assert.False(hide.obj.activeSelf);
+        Host.Trigger(show, hit);
+        Assert.True(hide.obj.activeSelf);
+        var again = Trigger("help2").AddComponent<HelpInfo>();
+        again.currentType = HelpInfo.helpType.water;
+        Host.Frame();
+        Assert.False(again.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SoundFollowsTheSettingsAndEachCallStartsOrStopsItsSource()
+    {
+        BuildLevel("level_00");
+        SavingManager.setDecData(0, "vol_snd", "0.5");
+        SavingManager.setDecData(0, "vol_msc", "0.8");
+        Host.Frame();
+        var audio = Get<AudioManager>();
+        Assert.Equal(0.5f, AudioListener.volume);
+        Assert.Equal(0.25f, audio.music.volume);
+        audio.changeVolumeMusic();
+        Assert.Equal(0.8f, audio.music.volume);
+        audio.playItemSpeed();
+        audio.pauseSound();
+        Assert.True(audio.item_speed.isPaused);
+        audio.unPauseSound();
+        audio.stopItemSpeed();
+        Assert.True(audio.item_speed.isPlaying);
+        Host.Run(0.6f);
+        Assert.False(audio.item_speed.isPlaying);
+        var enemy = Get<AudioEnemyManager>();
+        enemy.playSoundGo();
+        enemy.pauseSound();
+        Assert.True(enemy.sound_go.isPaused);
+        enemy.UnPauseSound();
+        Assert.True(enemy.sound_go.isPlaying);
+    }
 }
