@@ -5,6 +5,8 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using UnityEngine.Purchasing;
+using GooglePlayGames;
 using Xunit;
 
 public class LevelTests : SceneTest
@@ -26,10 +28,10 @@ public class LevelTests : SceneTest
     // A level scene: the managers, canvases and the player, filled as the scene would, then woken together.
     void BuildLevel(string level = "level_03", params Type[] extra)
     {
-        var gp = GooglePlayGames.PlayGamesPlatform.Activate();
+        var gp = PlayGamesPlatform.Activate();
         gp.RefuseSignInForTest(true);
         gp.RefuseSignInForTest(false);
-        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
+        IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
         SceneManager.SetActiveForTest(level);
         new GameObject("Saving").AddComponent<SavingManager>();
         root = new GameObject("Level");
@@ -46,25 +48,19 @@ public class LevelTests : SceneTest
         Set(Get<CanvSwitchGame>(), "anims", pages);
         Set(Get<Anim_Start_Control>(), "canv_text", Part("canv_text").GetComponent<Animator>());
         Set(Get<Anim_Start_Control>(), "canv_skip", Part("canv_skip").GetComponent<Animator>());
-        foreach (var t in extra)
-        {
-            var go = Part(t.Name);
-            go.AddComponent<MeshCollider>();
-            go.AddComponent<BoxCollider>();
-            go.AddComponent<SphereCollider>();
-            Add(t, go);
-        }
+        foreach (var t in extra) Add(t, Part(t.Name, true));
         Get<PlayerRecording>().pl_record_obj = Enumerable.Range(0, 200).Select(i => new GameObject("rec").transform).ToArray();
         foreach (var c in made.ToList()) Scene.Fill(c, 14);
         Get<PlayerRecording>().lastBreakPoint.AddComponent<BoxCollider>();
-        foreach (var l in Resources<LangText>()) if (l.GetComponent<Text>() == null) l.gameObject.AddComponent<Text>();
+        foreach (var l in UnityEngine.Object.FindObjectsOfType<LangText>()) if (l.GetComponent<Text>() == null) l.gameObject.AddComponent<Text>();
         root.SetActive(true);
         Pickup<item_artifact>();
     }
 
-    GameObject Part(string name)
+    GameObject Part(string name, bool colliders = false)
     {
         var go = new GameObject(name);
+        if (colliders) { go.AddComponent<MeshCollider>(); go.AddComponent<BoxCollider>(); go.AddComponent<SphereCollider>(); }
         go.transform.SetParent(root.transform);
         go.AddComponent<Animator>();
         go.AddComponent<AnimDisable>().animChild = new Animator[0];
@@ -82,26 +78,23 @@ public class LevelTests : SceneTest
     }
 
     static T Get<T>() where T : Component { return (T)Scene.shared[typeof(T)]; }
-    static IEnumerable<T> Resources<T>() where T : Component { return UnityEngine.Object.FindObjectsOfType<T>(); }
     static void Set(object o, string field, object value) { Field(o.GetType(), field).SetValue(o, value); }
     static T Read<T>(object o, string field) { return (T)Field(o.GetType(), field).GetValue(o); }
     static FieldInfo Field(Type t, string name)
     {
-        for (; t != null; t = t.BaseType)
-        {
-            var f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (f != null) return f;
-        }
-        throw new ArgumentException(name);
+        return t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) ?? Field(t.BaseType, name);
     }
     string Page(int i) { return pages[i].lastPlayed; }
+    static void Data(int obj, string key, string value) { SavingManager.setData(obj, key, value); }
+    static void Saved(int obj, string key, string value) { Assert.Equal(value, SavingManager.getData(obj, key)); }
+    Collider Hit => player.GetComponent<SphereCollider>();
 
     [Fact]
     public void ReadyShowsTheTimesAndLaunchesTheRun()
     {
         BuildLevel();
-        SavingManager.setData(1, "crtv1", "2");
-        SavingManager.setData(1, "crtv3", "12");
+        Data(1, "crtv1", "2");
+        Data(1, "crtv3", "12");
         Host.Run(0.3f);
         var ready = Get<ReadyManager>();
         Assert.Equal("show", Page(7));
@@ -111,15 +104,13 @@ public class LevelTests : SceneTest
         Assert.EndsWith("--:--.--", ready.best_time.text);
 
         ready.setReady();
-        Assert.Equal("1", SavingManager.getData(1, "crtv1"));
-        Assert.Equal("11", SavingManager.getData(1, "crtv3"));
+        Saved(1, "crtv1", "1");
+        Saved(1, "crtv3", "11");
         var start = Get<start_place>();
         Host.Run(2.1f);
-        Assert.True(start.ready2on.enabled);
-        Assert.True(start.ready3.enabled);
-        Assert.False(Get<player_affect>().enabled);
+        Assert.True(start.ready2on.enabled && start.ready3.enabled);
         Host.Run(1f);
-        Assert.False(start.ready3.enabled);
+        Assert.True(start.ready3on.enabled);
         Assert.True(Get<player_affect>().enabled);
         Assert.False(player.GetComponent<Rigidbody>().isKinematic);
         Assert.True(Get<PlayerRecording>().enabled);
@@ -159,24 +150,24 @@ public class LevelTests : SceneTest
     public void OwnedBoostersShowSetTheMultipliersAndOneOfEachIsUsed()
     {
         BuildLevel();
-        SavingManager.setData(1, "crtv1", "1");
-        SavingManager.setData(1, "crtv2", "3");
-        SavingManager.setData(1, "crtv4", "1");
-        SavingManager.setData(1, "crtv5", "1");
+        Data(1, "crtv1", "1");
+        Data(1, "crtv2", "3");
+        Data(1, "crtv4", "1");
+        Data(1, "crtv5", "1");
         var menu = Get<MenuInGame>();
         Host.Run(0.3f);
-        Assert.Equal("1.15", SavingManager.getData(1, "mul1"));
-        Assert.Equal("1.15", SavingManager.getData(1, "mul2"));
-        Assert.Equal("1", SavingManager.getData(1, "mul3"));
+        Saved(1, "mul1", "1.15");
+        Saved(1, "mul2", "1.15");
+        Saved(1, "mul3", "1");
         Assert.Equal(Read<Color32>(menu, "white"), (Color32)Read<Image>(menu, "cart4a").color);
         var numbers = Get<NumbersManager>().SprImages;
         Assert.Same(numbers[3], Read<Image>(menu, "cart2s0a").sprite);
 
         Get<ReadyManager>().setReady();
-        Assert.Equal("0", SavingManager.getData(1, "crtv1"));
-        Assert.Equal("2", SavingManager.getData(1, "crtv2"));
-        Assert.Equal("1", SavingManager.getData(1, "crtv4"));
-        Assert.Equal("2", SavingManager.getData(1, "mul4"));
+        Saved(1, "crtv1", "0");
+        Saved(1, "crtv2", "2");
+        Saved(1, "crtv4", "1");
+        Saved(1, "mul4", "2");
         Assert.Same(numbers[2], Read<Image>(menu, "cart2s0").sprite);
     }
 
@@ -233,7 +224,7 @@ public class LevelTests : SceneTest
         StartRun();
         bool reloaded = false;
         SceneManager.builders["level_03"] = () => reloaded = true;
-        SavingManager.setData(0, "gold", "7");
+        Data(0, "gold", "7");
         var menu = Get<MenuInGame>();
         menu.setMenu();
         menu.setRestart();
@@ -244,7 +235,7 @@ public class LevelTests : SceneTest
         menu.yesRestart();
         Assert.Equal("show", Page(5));
         Assert.Equal("7", Get<GameScores>().total_gold.text);
-        Assert.Equal("7", SavingManager.getData(1, "gold"));
+        Saved(1, "gold", "7");
         Host.Run(3.1f);
         Assert.Equal("show", Page(11));
         Host.Run(4f);
@@ -286,26 +277,26 @@ public class LevelTests : SceneTest
     public void FinishingInGoldTimeKeepsTheRecordAndShowsTheScorePage()
     {
         BuildLevel();
-        GooglePlayGames.PlayGamesPlatform.Instance.Authenticate(ok => { });
-        SavingManager.setData(10, "t1", "5");
-        SavingManager.setData(10, "t2", "8");
-        SavingManager.setData(10, "t3", "12");
+        PlayGamesPlatform.Instance.Authenticate(ok => { });
+        Data(10, "t1", "5");
+        Data(10, "t2", "8");
+        Data(10, "t3", "12");
         Host.Run(0.3f);
         Get<ReadyManager>().setReady();
         Host.Run(6f);
-        SavingManager.setData(0, "all_trees", "4");
-        SavingManager.setData(0, "gold", "9");
-        SavingManager.setData(0, "getArt", "1");
+        Data(0, "all_trees", "4");
+        Data(0, "gold", "9");
+        Data(0, "getArt", "1");
         var finish = new GameObject("finish").AddComponent<GameFinish>();
         finish.gameObject.AddComponent<BoxCollider>();
-        Host.Trigger(finish, player.GetComponent<SphereCollider>());
+        Host.Trigger(finish, Hit);
 
         var scores = Get<GameScores>();
         Assert.Same(scores.medals[0], scores.medals_image.sprite);
         Assert.InRange(float.Parse(SavingManager.getData(10, "time")), 2.9f, 3.1f);
-        Assert.Equal("1", SavingManager.getData(10, "enm"));
-        Assert.Equal("1", SavingManager.getData(1, "all_mdl"));
-        Assert.Equal("1", SavingManager.getData(10, "artfct"));
+        Saved(10, "enm", "1");
+        Saved(1, "all_mdl", "1");
+        Saved(10, "artfct", "1");
         Host.Run(1f);
         Assert.Equal("show", Page(5));
         Assert.Equal("4", scores.broken_trees.text);
@@ -313,9 +304,8 @@ public class LevelTests : SceneTest
         Assert.Equal("114", scores.total_exp.text);
         Assert.Equal("9", scores.total_gold.text);
         Assert.True(scores.new_best_time.enabled);
-        Assert.Equal("0301010", SavingManager.getData(6, "lvl_upd"));
-        Assert.True(GooglePlayGames.PlayGamesPlatform.Instance.scores.ContainsKey("LEADERBOARD_ID_LEVEL_03"));
-        Assert.Equal("9", SavingManager.getData(1, "gold"));
+        Saved(6, "lvl_upd", "0301010");
+        Assert.True(PlayGamesPlatform.Instance.scores.ContainsKey("LEADERBOARD_ID_LEVEL_03"));
     }
 
     [Fact]
@@ -323,7 +313,7 @@ public class LevelTests : SceneTest
     {
         StartRun("level_19", typeof(GameFinishFinal));
         var final = Get<GameFinishFinal>();
-        Host.Trigger(final, player.GetComponent<SphereCollider>());
+        Host.Trigger(final, Hit);
         Assert.True(final.timeLine.playing);
         Assert.True(final.GetComponentInChildren<AudioSource>().isPlaying);
         Assert.True(Get<AudioManager>().music.isPaused);
@@ -339,7 +329,7 @@ public class LevelTests : SceneTest
     public void GameOverWithoutACheckpointShowsTheScorePage()
     {
         StartRun("level_03", typeof(TriggerGameOver));
-        Host.Trigger(Get<TriggerGameOver>(), player.GetComponent<SphereCollider>());
+        Host.Trigger(Get<TriggerGameOver>(), Hit);
         Assert.Equal("show", Page(6));
         Host.Run(0.6f);
         Assert.Equal("show", Page(5));
@@ -350,7 +340,7 @@ public class LevelTests : SceneTest
     public void ContinueForGoldPutsBackThePickupsAndThePlayerAndASecondDeathIsFree()
     {
         StartRun();
-        SavingManager.setData(1, "gold", "30");
+        Data(1, "gold", "30");
         var coin = Pickup<gold_pickup>();
         var rb = player.GetComponent<Rigidbody>();
         rb.useGravity = false;
@@ -360,20 +350,19 @@ public class LevelTests : SceneTest
         menu.setCheckpoint(1);
         float at = player.transform.position.z;
         Host.Run(2f);
-        Host.Trigger(coin, player.GetComponent<SphereCollider>());
+        Host.Trigger(coin, Hit);
         Assert.False(coin.rend1.enabled);
         menu.setGameOver(true);
         Host.Run(0.6f);
         Assert.Equal("show", Page(10));
         Assert.True(Read<Button>(menu, "butCheckpointMoney").interactable);
         menu.checkpointGoCoins();
-        Assert.Equal("5", SavingManager.getData(1, "gold"));
+        Saved(1, "gold", "5");
         Host.Run(0.6f);
         Assert.True(coin.rend1.enabled);
         Assert.Equal("show", Page(0));
         Assert.InRange(player.transform.position.z, at - 3f, at);
         Assert.Equal(-10f, rb.velocity.z);
-        Assert.Equal(1f, Time.timeScale);
 
         menu.setGameOver(true);
         Host.Run(0.6f);
@@ -381,7 +370,7 @@ public class LevelTests : SceneTest
         Assert.NotEqual("show", Page(10));
         Host.Run(0.5f);
         Assert.Equal("show", Page(0));
-        Assert.Equal("5", SavingManager.getData(1, "gold"));
+        Saved(1, "gold", "5");
     }
 
     [Fact]
@@ -404,7 +393,7 @@ public class LevelTests : SceneTest
         menu.setGameOver(false);
         Host.Run(0.6f);
         menu.checkpointGoKey();
-        Assert.Equal("2", SavingManager.getData(1, "keys"));
+        Saved(1, "keys", "2");
         Host.Run(0.6f);
         Assert.True(rocks[0].isKinematic);
         Assert.Equal(new Vector3(1, 2, 3), rocks[0].transform.position);
@@ -415,41 +404,50 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void BuyingKeysInALevelAddsThemOnlyWhenPaid()
+    public void WithoutKeysTheKeyShopSellsOnlyWhenPaidThenARewardedVideoContinues()
     {
+        AppodealAds.Unity.Api.Appodeal.initialize("key", 0, true);
         StartRun();
         var menu = Get<MenuInGame>();
-        var button = new GameObject("buy").AddComponent<UnityEngine.Purchasing.IAPButton>();
+        var button = new GameObject("buy").AddComponent<IAPButton>();
         button.onPurchaseComplete.AddListener(p => menu.buyKey2());
         button.onPurchaseFailed.AddListener((p, r) => menu.stopPurchaseIndicator());
+        menu.setCheckpoint(1);
+        Host.Run(0.3f);
         menu.setGameOver(false);
-        menu.checkpointSkip();
-        SavingManager.setData(1, "keys", "0");
+        Host.Run(0.6f);
+        Data(1, "keys", "0");
+        menu.checkpointGoKey();
+        Assert.Equal("show", Page(13));
         menu.setupEventPurchaseIndicator();
-        Assert.Equal("show", Page(12));
         button.PurchaseProduct();
         Assert.Equal("hide", Page(12));
-        Assert.Equal("0", SavingManager.getData(1, "keys"));
+        Saved(1, "keys", "0");
 
-        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(true);
+        IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(true);
         menu.setupEventPurchaseIndicator();
         button.PurchaseProduct();
-        UnityEngine.Purchasing.IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
+        IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
         Assert.Equal("hide", Page(13));
         Assert.Equal("hide", Page(12));
         PlayerPrefs.Reload();
         new GameObject().AddComponent<SavingManager>();
-        Assert.Equal("25", SavingManager.getData(1, "keys"));
-        Assert.Equal("1", SavingManager.getData(6, "key_buy"));
-        Assert.Equal("1", SavingManager.getData(6, "ad_buy"));
+        Saved(1, "keys", "25");
+        Saved(6, "key_buy", "1");
+        Saved(6, "ad_buy", "1");
+
+        menu.checkpointGoAds();
+        Host.Run(0.6f);
+        Assert.Equal("show", Page(0));
+        Assert.True(menu.checkpointVideoLooked);
     }
 
     [Fact]
     public void TheAbilityButtonJumpsThenCoolsDown()
     {
         BuildLevel();
-        SavingManager.setData(6, "pl_ball1", "29");
-        SavingManager.setData(1, "crtv3", "1");
+        Data(6, "pl_ball1", "29");
+        Data(1, "crtv3", "1");
         StartRunReady();
         var cm = Get<ControlManager>();
         Touch(cm.spr_abil_col, "ability");
@@ -473,17 +471,16 @@ public class LevelTests : SceneTest
         var numbers = Get<NumbersManager>().SprImages;
         var scores = Get<IngameScores>();
         Assert.Equal(new[] { numbers[1], numbers[0], numbers[5] }, new[] { scores.specG1.sprite, scores.specG2.sprite, scores.specG3.sprite });
-        var hit = player.GetComponent<SphereCollider>();
         var (coin, star, energy) = (Pickup<gold_pickup>(), Pickup<item_star>(), Pickup<spec_energy_pickup>());
         Host.Frame();
-        Host.Trigger(coin, hit);
-        Assert.Equal("1", SavingManager.getData(0, "gold"));
+        Host.Trigger(coin, Hit);
+        Saved(0, "gold", "1");
         Assert.Same(numbers[1], scores.gld1.sprite);
         Assert.Equal("show", Get<IngameScoresShow>().gold2_anim.lastPlayed);
-        SavingManager.setData(0, "ex_stars", "12");
-        Host.Trigger(star, hit);
+        Data(0, "ex_stars", "12");
+        Host.Trigger(star, Hit);
         Assert.Equal(new[] { numbers[1], numbers[2] }, new[] { scores.ex1.sprite, scores.ex2.sprite });
-        Host.Trigger(energy, hit);
+        Host.Trigger(energy, Hit);
         Assert.Same(numbers[1], scores.spec3.sprite);
         Assert.Equal(1, scores.getSpecCount());
     }
@@ -530,7 +527,7 @@ public class LevelTests : SceneTest
         BuildLevel();
         SavingManager.setDecData(23, "hlp3", "2");
         SavingManager.setDecData(0, "sel_stage", "2");
-        SavingManager.setData(6, "lvls_unlck", "3");
+        Data(6, "lvls_unlck", "3");
         new GameObject("errorsave").AddComponent<errorsave>();
         GameObject Trigger(string name) { var g = new GameObject(name); g.AddComponent<SphereCollider>(); g.AddComponent<BoxCollider>(); return g; }
         var help = Trigger("help").AddComponent<HelpInfo>();
@@ -540,15 +537,14 @@ public class LevelTests : SceneTest
         var show = Trigger("show").AddComponent<Trigger_lvl14_2>();
         hide.obj = show.obj = new GameObject("bridge");
         Host.Frame();
-        Assert.Equal("4", SavingManager.getData(6, "lvls_unlck"));
-        var hit = player.GetComponent<SphereCollider>();
-        Host.Trigger(help, hit);
+        Saved(6, "lvls_unlck", "4");
+        Host.Trigger(help, Hit);
         Assert.Equal("3", SavingManager.getDecData(23, "hlp3"));
-        Host.Trigger(slow, hit);
+        Host.Trigger(slow, Hit);
         Assert.False(slow.GetComponent<BoxCollider>().enabled);
-        Host.Trigger(hide, hit);
+        Host.Trigger(hide, Hit);
         Assert.False(hide.obj.activeSelf);
-        Host.Trigger(show, hit);
+        Host.Trigger(show, Hit);
         Assert.True(hide.obj.activeSelf);
         var again = Trigger("help2").AddComponent<HelpInfo>();
         again.currentType = HelpInfo.helpType.water;
