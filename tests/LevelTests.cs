@@ -579,4 +579,40 @@ public class LevelTests : SceneTest
         enemy.UnPauseSound();
         Assert.True(enemy.sound_go.isPlaying);
     }
+
+    void CheckpointThen(Action between)
+    {
+        Get<MenuInGame>().setCheckpoint(1);
+        Host.Run(0.3f);
+        between();
+        Get<MenuInGame>().setGameOver(false);
+        Host.Run(0.6f);
+        Data(1, "gold", "25");
+        Get<MenuInGame>().checkpointGoCoins();
+        Host.Run(0.6f);
+    }
+
+    [Fact]
+    public void ContinueInLevel08PutsTheRockTriggerAndItsRocksBack()
+    {
+        StartRun("level_08", typeof(level_08_rock_trigger));
+        var trigger = Get<level_08_rock_trigger>();
+        var rock = Read<Rigidbody[]>(trigger, "rocks")[0];
+        rock.isKinematic = true;
+        CheckpointThen(() => Host.Trigger(trigger, Hit));
+        Assert.True(rock.isKinematic);
+        Assert.True(trigger.GetComponent<Collider>().enabled);
+        Host.Trigger(trigger, Hit);
+        Assert.False(rock.isKinematic);
+    }
+
+    [Fact]
+    public void ContinueInLevel19ClosesTheOpenedBlocks()
+    {
+        StartRun("level_19", typeof(level_19_openblock));
+        var block = Get<level_19_openblock>();
+        CheckpointThen(() => Host.Trigger(block, Hit));
+        Assert.Equal("close", block.GetComponent<Animator>().lastPlayed);
+        Assert.True(block.GetComponent<Collider>().enabled);
+    }
 }
