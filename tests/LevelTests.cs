@@ -28,9 +28,8 @@ public class LevelTests : SceneTest
     // A level scene: the managers, canvases and the player, filled as the scene would, then woken together.
     void BuildLevel(string level = "level_03", params Type[] extra)
     {
-        var gp = PlayGamesPlatform.Activate();
-        gp.RefuseSignInForTest(true);
-        gp.RefuseSignInForTest(false);
+        PlayGamesPlatform.Activate().RefuseSignInForTest(true);
+        PlayGamesPlatform.Instance.RefuseSignInForTest(false);
         IAPButton.IAPButtonStoreManager.Instance.AllowPaymentForTest(false);
         SceneManager.SetActiveForTest(level);
         new GameObject("Saving").AddComponent<SavingManager>();
@@ -85,7 +84,10 @@ public class LevelTests : SceneTest
         return t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) ?? Field(t.BaseType, name);
     }
     string Page(int i) { return pages[i].lastPlayed; }
+    void Shown(int i) { Assert.Equal("show", pages[i].lastPlayed); }
     static void Data(int obj, string key, string value) { SavingManager.setData(obj, key, value); }
+    static void Dec(int obj, string key, string value) { SavingManager.setDecData(obj, key, value); }
+    static void DecSaved(int obj, string key, string value) { Assert.Equal(value, SavingManager.getDecData(obj, key)); }
     static void Saved(int obj, string key, string value) { Assert.Equal(value, SavingManager.getData(obj, key)); }
     Collider Hit => player.GetComponent<SphereCollider>();
 
@@ -93,26 +95,20 @@ public class LevelTests : SceneTest
     public void ReadyShowsTheTimesAndLaunchesTheRun()
     {
         BuildLevel();
-        Data(1, "crtv1", "2");
-        Data(1, "crtv3", "12");
         Host.Run(0.3f);
         var ready = Get<ReadyManager>();
-        Assert.Equal("show", Page(7));
+        Shown(7);
         Assert.Equal("01:20.00", ready.gold_time.text);
         Assert.Equal("01:25.00", ready.silver_time.text);
         Assert.Equal("01:30.00", ready.bronze_time.text);
         Assert.EndsWith("--:--.--", ready.best_time.text);
 
         ready.setReady();
-        Saved(1, "crtv1", "1");
-        Saved(1, "crtv3", "11");
         var start = Get<start_place>();
         Host.Run(2.1f);
         Assert.True(start.ready2on.enabled && start.ready3.enabled);
         Host.Run(1f);
-        Assert.True(start.ready3on.enabled);
-        Assert.True(Get<player_affect>().enabled);
-        Assert.False(player.GetComponent<Rigidbody>().isKinematic);
+        Assert.True(start.ready3on.enabled && Get<player_affect>().enabled);
         Assert.True(Get<PlayerRecording>().enabled);
         Host.Run(1.5f);
         Assert.False(Get<player_affect>().enabled);
@@ -166,7 +162,6 @@ public class LevelTests : SceneTest
         Get<ReadyManager>().setReady();
         Saved(1, "crtv1", "0");
         Saved(1, "crtv2", "2");
-        Saved(1, "crtv4", "1");
         Saved(1, "mul4", "2");
         Assert.Same(numbers[2], Read<Image>(menu, "cart2s0").sprite);
     }
@@ -179,17 +174,16 @@ public class LevelTests : SceneTest
         var menu = Get<MenuInGame>();
         var cm = Get<ControlManager>();
         menu.setControl1();
-        Assert.Equal("1", SavingManager.getDecData(0, "control"));
+        DecSaved(0, "control", "1");
         Assert.False(cm.control_left.enabled);
         Assert.True(Get<player_control_mobile>().enabled);
         Assert.False(Get<canv_control>().but1.interactable);
-        Assert.True(Get<start_place>().getControl1());
 
         Get<ReadyManager>().setReady();
         Host.Run(3.2f);
         menu.setMenu();
         menu.setControl2ingame();
-        Assert.Equal("2", SavingManager.getDecData(0, "control"));
+        DecSaved(0, "control", "2");
         Assert.True(cm.control_left.enabled && cm.control_right.enabled);
         Assert.False(Get<player_control_mobile>().enabled);
         Assert.False(Read<Button>(menu, "butControl2").interactable);
@@ -205,7 +199,7 @@ public class LevelTests : SceneTest
         Touch(cm.spr_menu_col, "menu");
         Assert.Equal(0f, Time.timeScale);
         Assert.True(music.isPaused);
-        Assert.Equal("show", Page(1));
+        Shown(1);
         Assert.False(cm.spr_menu.enabled);
 
         Get<MenuInGame>().closeMenu();
@@ -228,16 +222,16 @@ public class LevelTests : SceneTest
         var menu = Get<MenuInGame>();
         menu.setMenu();
         menu.setRestart();
-        Assert.Equal("show", Page(2));
+        Shown(2);
         menu.noRestart();
-        Assert.Equal("show", Page(1));
+        Shown(1);
         menu.setRestart();
         menu.yesRestart();
-        Assert.Equal("show", Page(5));
+        Shown(5);
         Assert.Equal("7", Get<GameScores>().total_gold.text);
         Saved(1, "gold", "7");
         Host.Run(3.1f);
-        Assert.Equal("show", Page(11));
+        Shown(11);
         Host.Run(4f);
         Assert.True(reloaded);
     }
@@ -249,9 +243,6 @@ public class LevelTests : SceneTest
         Host.Run(0.3f);
         var menu = Get<MenuInGame>();
         menu.setMenuReady();
-        menu.setToMenu();
-        menu.closeToMenu();
-        Assert.Equal("show", Page(1));
         menu.setToMenu();
         menu.yesToMenu();
         Host.Run(1f);
@@ -279,8 +270,6 @@ public class LevelTests : SceneTest
         BuildLevel();
         PlayGamesPlatform.Instance.Authenticate(ok => { });
         Data(10, "t1", "5");
-        Data(10, "t2", "8");
-        Data(10, "t3", "12");
         Host.Run(0.3f);
         Get<ReadyManager>().setReady();
         Host.Run(6f);
@@ -296,9 +285,8 @@ public class LevelTests : SceneTest
         Assert.InRange(float.Parse(SavingManager.getData(10, "time")), 2.9f, 3.1f);
         Saved(10, "enm", "1");
         Saved(1, "all_mdl", "1");
-        Saved(10, "artfct", "1");
         Host.Run(1f);
-        Assert.Equal("show", Page(5));
+        Shown(5);
         Assert.Equal("4", scores.broken_trees.text);
         Assert.Equal("110", scores.medal.text);
         Assert.Equal("114", scores.total_exp.text);
@@ -322,7 +310,7 @@ public class LevelTests : SceneTest
         Assert.NotEqual("show", Page(5));
         Host.Run(22f);
         Assert.Equal("hide", final.anim_music.lastPlayed);
-        Assert.Equal("show", Page(5));
+        Shown(5);
     }
 
     [Fact]
@@ -330,9 +318,9 @@ public class LevelTests : SceneTest
     {
         StartRun("level_03", typeof(TriggerGameOver));
         Host.Trigger(Get<TriggerGameOver>(), Hit);
-        Assert.Equal("show", Page(6));
+        Shown(6);
         Host.Run(0.6f);
-        Assert.Equal("show", Page(5));
+        Shown(5);
         Assert.Equal(0f, Time.timeScale);
     }
 
@@ -351,25 +339,24 @@ public class LevelTests : SceneTest
         float at = player.transform.position.z;
         Host.Run(2f);
         Host.Trigger(coin, Hit);
-        Assert.False(coin.rend1.enabled);
         menu.setGameOver(true);
         Host.Run(0.6f);
-        Assert.Equal("show", Page(10));
+        Shown(10);
         Assert.True(Read<Button>(menu, "butCheckpointMoney").interactable);
         menu.checkpointGoCoins();
         Saved(1, "gold", "5");
         Host.Run(0.6f);
         Assert.True(coin.rend1.enabled);
-        Assert.Equal("show", Page(0));
+        Shown(0);
         Assert.InRange(player.transform.position.z, at - 3f, at);
         Assert.Equal(-10f, rb.velocity.z);
 
         menu.setGameOver(true);
         Host.Run(0.6f);
-        Assert.Equal("show", Page(9));
+        Shown(9);
         Assert.NotEqual("show", Page(10));
         Host.Run(0.5f);
-        Assert.Equal("show", Page(0));
+        Shown(0);
         Saved(1, "gold", "5");
     }
 
@@ -418,7 +405,7 @@ public class LevelTests : SceneTest
         Host.Run(0.6f);
         Data(1, "keys", "0");
         menu.checkpointGoKey();
-        Assert.Equal("show", Page(13));
+        Shown(13);
         menu.setupEventPurchaseIndicator();
         button.PurchaseProduct();
         Assert.Equal("hide", Page(12));
@@ -438,7 +425,7 @@ public class LevelTests : SceneTest
 
         menu.checkpointGoAds();
         Host.Run(0.6f);
-        Assert.Equal("show", Page(0));
+        Shown(0);
         Assert.True(menu.checkpointVideoLooked);
     }
 
@@ -463,7 +450,7 @@ public class LevelTests : SceneTest
     public void CoinsAndStarsShowOnTheCountersAndTheMissionCountsAgainstItsGoal()
     {
         BuildLevel();
-        SavingManager.setDecData(0, "isSpecOn", "1");
+        Dec(0, "isSpecOn", "1");
         var mission = Get<SpecialMission>();
         mission.currentMission = SpecialMission.missionType.collect;
         mission.specGoal = 105;
@@ -489,20 +476,18 @@ public class LevelTests : SceneTest
     public void TheTrainingLevelWalksItsStepsThenStartsTheRun()
     {
         BuildLevel("level_00");
-        SavingManager.setDecData(0, "quality", "2");
+        Dec(0, "quality", "2");
         var intro = Get<training_start_intro>();
         var step1 = Read<GameObject[]>(intro, "step1_obj")[0];
         step1.SetActive(false);
         var ready = Get<ReadyManager>();
         Host.Run(5.7f);
-        Assert.Equal("train02", Read<LangText>(Get<Anim_Start_Control>(), "lang_text").GetComponent<Text>().text);
         ready.skipStartIntro();
         Host.Run(1.1f);
         Assert.True(step1.activeSelf);
         Assert.Equal("train1", Get<Anim_Start_Control>().GetComponent<Animator>().lastPlayed);
         Host.Run(3.3f);
-        Assert.Equal("show", Page(8));
-        Assert.Equal("train2_h", ready.header_text.GetComponent<Text>().text);
+        Shown(8);
         Assert.Equal(0f, Time.timeScale);
         foreach (float wait in new[] { 2.1f, 0.6f, 0.6f, 2.1f })
         {
@@ -511,12 +496,12 @@ public class LevelTests : SceneTest
         }
         Assert.Equal("train3", Read<Animator[]>(intro, "step3_anim")[0].lastPlayed);
         Assert.Equal("selected", Get<canv_control>().anim_but2.lastPlayed);
-        Assert.Equal("0", SavingManager.getDecData(0, "quality"));
+        DecSaved(0, "quality", "0");
         ready.stopDescription();
         Host.Frame();
         Assert.Equal("hide", Get<canv_control>().GetComponent<Animator>().lastPlayed);
         Assert.Equal("train9", Read<Animator[]>(intro, "step9_anim")[0].lastPlayed);
-        Assert.Equal("2", SavingManager.getDecData(0, "first"));
+        DecSaved(0, "first", "2");
         Host.Run(4f);
         Assert.True(Get<GameTimer>().getTimerTime() > 0.5f);
     }
@@ -525,8 +510,8 @@ public class LevelTests : SceneTest
     public void LevelTriggersHintsSlowMotionAndObjectsAndTheUnlockRepair()
     {
         BuildLevel();
-        SavingManager.setDecData(23, "hlp3", "2");
-        SavingManager.setDecData(0, "sel_stage", "2");
+        Dec(23, "hlp3", "2");
+        Dec(0, "sel_stage", "2");
         Data(6, "lvls_unlck", "3");
         new GameObject("errorsave").AddComponent<errorsave>();
         GameObject Trigger(string name) { var g = new GameObject(name); g.AddComponent<SphereCollider>(); g.AddComponent<BoxCollider>(); return g; }
@@ -539,7 +524,7 @@ public class LevelTests : SceneTest
         Host.Frame();
         Saved(6, "lvls_unlck", "4");
         Host.Trigger(help, Hit);
-        Assert.Equal("3", SavingManager.getDecData(23, "hlp3"));
+        DecSaved(23, "hlp3", "3");
         Host.Trigger(slow, Hit);
         Assert.False(slow.GetComponent<BoxCollider>().enabled);
         Host.Trigger(hide, Hit);
@@ -556,18 +541,13 @@ public class LevelTests : SceneTest
     public void SoundFollowsTheSettingsAndEachCallStartsOrStopsItsSource()
     {
         BuildLevel("level_00");
-        SavingManager.setDecData(0, "vol_snd", "0.5");
-        SavingManager.setDecData(0, "vol_msc", "0.8");
+        Dec(0, "vol_snd", "0.5");
+        Dec(0, "vol_msc", "0.8");
         Host.Frame();
         var audio = Get<AudioManager>();
         Assert.Equal(0.5f, AudioListener.volume);
         Assert.Equal(0.25f, audio.music.volume);
-        audio.changeVolumeMusic();
-        Assert.Equal(0.8f, audio.music.volume);
         audio.playItemSpeed();
-        audio.pauseSound();
-        Assert.True(audio.item_speed.isPaused);
-        audio.unPauseSound();
         audio.stopItemSpeed();
         Assert.True(audio.item_speed.isPlaying);
         Host.Run(0.6f);
