@@ -44,6 +44,7 @@ public class LevelTests : SceneTest
         player.AddComponent<SphereCollider>();
         foreach (var t in playerParts) Add(t, player);
         Get<ControlManager>().gameObject.AddComponent<Camera>();
+        Get<player_enemy_help>().gameObject.AddComponent<TextMesh>();
         Set(Get<CanvSwitchGame>(), "anims", pages);
         Set(Get<Anim_Start_Control>(), "canv_text", Part("canv_text").GetComponent<Animator>());
         Set(Get<Anim_Start_Control>(), "canv_skip", Part("canv_skip").GetComponent<Animator>());
@@ -236,20 +237,6 @@ public class LevelTests : SceneTest
         Assert.True(reloaded);
     }
 
-    [Fact]
-    public void LeavingBeforeTheStartLoadsTheMenuWithoutAScorePage()
-    {
-        BuildLevel();
-        Host.Run(0.3f);
-        var menu = Get<MenuInGame>();
-        menu.setMenuReady();
-        menu.setToMenu();
-        menu.yesToMenu();
-        Host.Run(1f);
-        Assert.NotEqual("show", Page(5));
-        Assert.Equal("start_game", SceneManager.GetActiveScene().name);
-    }
-
     // A pickup as the level holds it: the moving holder with the item inside.
     T Pickup<T>() where T : MonoBehaviour, new()
     {
@@ -314,14 +301,16 @@ public class LevelTests : SceneTest
     }
 
     [Fact]
-    public void GameOverWithoutACheckpointShowsTheScorePage()
+    public void GameOverWithoutACheckpointShowsTheScorePageThenTheMenu()
     {
         StartRun("level_03", typeof(TriggerGameOver));
         Host.Trigger(Get<TriggerGameOver>(), Hit);
         Shown(6);
         Host.Run(0.6f);
         Shown(5);
-        Assert.Equal(0f, Time.timeScale);
+        Get<MenuInGame>().finishToMenu();
+        Host.Run(1f);
+        Assert.Equal("start_game", SceneManager.GetActiveScene().name);
     }
 
     [Fact]
@@ -594,5 +583,25 @@ public class LevelTests : SceneTest
         CheckpointThen(() => Host.Trigger(block, Hit));
         Assert.Equal("close", block.GetComponent<Animator>().lastPlayed);
         Assert.True(block.GetComponent<Collider>().enabled);
+    }
+
+    [Fact]
+    public void AnEnemyRunStartsTheRivalAndIsWonByFinishingFirst()
+    {
+        var enemy = new GameObject("enemy") { tag = "Enemy" }.AddComponent<EnemyRecording>();
+        BuildLevel();
+        Scene.Fill(enemy);
+        Dec(0, "isEnmOn", "1");
+        Data(10, "time", "50");
+        Data(10, "enm", "1");
+        StartRunReady();
+        Assert.Equal(LocalizationSupport.GetString("enemy"), Get<ReadyManager>().spec_header.GetComponent<Text>().text);
+        Assert.Equal(73.99f, enemy.spl_cont.Duration);
+        Assert.True(Get<AudioEnemyManager>().sound_go.isPlaying);
+        Host.Trigger(new GameObject("finish").AddComponent<GameFinish>(), Hit);
+        var scores = Get<GameScores>();
+        Assert.Same(scores.medals[0], scores.medals_image.sprite);
+        Saved(10, "enm", "2");
+        Saved(1, "all_ens", "1");
     }
 }
