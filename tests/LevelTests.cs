@@ -51,6 +51,7 @@ public class LevelTests : SceneTest
         foreach (var t in extra) Add(t, Part(t.Name, true));
         Get<PlayerRecording>().pl_record_obj = Enumerable.Range(0, 200).Select(i => new GameObject("rec").transform).ToArray();
         foreach (var c in made.ToList()) Scene.Fill(c, 14);
+        foreach (var r in UnityEngine.Object.FindObjectsOfType<level_08_rock_fall>()) Scene.Fill(r, 2);
         Get<PlayerRecording>().lastBreakPoint.AddComponent<BoxCollider>();
         foreach (var l in UnityEngine.Object.FindObjectsOfType<LangText>()) if (l.GetComponent<Text>() == null) l.gameObject.AddComponent<Text>();
         root.SetActive(true);
@@ -280,7 +281,7 @@ public class LevelTests : SceneTest
         Assert.Equal("9", scores.total_gold.text);
         Assert.True(scores.new_best_time.enabled);
         Saved(6, "lvl_upd", "0301010");
-        Assert.True(PlayGamesPlatform.Instance.scores.ContainsKey("LEADERBOARD_ID_LEVEL_03"));
+        Assert.True(PlayGamesPlatform.Instance.scores.ContainsKey(GameService.getScoresID(3)));
     }
 
     [Fact]

@@ -275,8 +275,8 @@ public class ProgressTests : SceneTest, IDisposable
 
         scores.reportTimeScores();
         scores.showLeaderboardLevel();
-        Assert.Equal(5748, gp.scores[gs.getScoresID(3)]);
-        Assert.Equal("leaderboard " + gs.getScoresID(3), gp.screens[^1]);
+        Assert.Equal(5748, gp.scores[GameService.getScoresID(3)]);
+        Assert.Equal("leaderboard " + GameService.getScoresID(3), gp.screens[^1]);
     }
 
     [Fact]

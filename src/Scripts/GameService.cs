@@ -528,7 +528,7 @@ public class GameService : MonoBehaviour {
         }
     }
 
-    public string getScoresID(int level) {
+    public static string getScoresID(int level) {
         // Get the Scores ID from Google Play Services
         switch (level) {
         case 0:  return "LEADERBOARD_ID_LEVEL_0";

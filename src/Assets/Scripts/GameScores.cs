@@ -630,7 +630,7 @@ public class GameScores : MonoBehaviour
 	{
 		if(Social.localUser.authenticated == true && SavingManager.getDecData(2, getSceneIndex()) == "0")
 		{
-			Social.ReportScore(long.Parse(getLevelTime()), GameService.Instance.getScoresID(MenuInGame.Instance.getLevelIndex()), success => {
+			Social.ReportScore(long.Parse(getLevelTime()), GameService.getScoresID(MenuInGame.Instance.getLevelIndex()), success => {
 				
 			if (success) {
 				SavingManager.setDecData(2, getSceneIndex(), "1");
@@ -708,7 +708,7 @@ public class GameScores : MonoBehaviour
 	
 	public void showLeaderboardLevel()
 	{
-		GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI(GameService.Instance.getScoresID(MenuInGame.Instance.getLevelIndex()));
+		GooglePlayGames.PlayGamesPlatform.Instance.ShowLeaderboardUI(GameService.getScoresID(MenuInGame.Instance.getLevelIndex()));
 	}
 	
 	string getScoresID(int level)
