@@ -109,8 +109,10 @@ namespace UnityEngine
         public static void Send(GameObject target, string message, params object[] args)
         {
             foreach (var m in target.components.OfType<MonoBehaviour>().ToList())
-                if (m.live || message.StartsWith("OnBecame")) m.Message(message, args);
+                if (m.live || message.StartsWith("OnBecame") || (Physical(message) && m.awoken && target.activeInHierarchy)) m.Message(message, args);
         }
+        // As in Unity, trigger and collision messages reach disabled scripts too.
+        static bool Physical(string message) { return message.StartsWith("OnTrigger") || message.StartsWith("OnCollision"); }
         public static void Click(UI.Button button) { button.onClick.Invoke(); }
     }
 
