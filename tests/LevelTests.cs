@@ -52,6 +52,7 @@ public class LevelTests : SceneTest
         Get<PlayerRecording>().pl_record_obj = Enumerable.Range(0, 200).Select(i => new GameObject("rec").transform).ToArray();
         foreach (var c in made.ToList()) Scene.Fill(c, 14);
         foreach (var r in UnityEngine.Object.FindObjectsOfType<level_08_rock_fall>()) Scene.Fill(r, 2);
+        foreach (var s in UnityEngine.Object.FindObjectsOfType<SplineController>()) Scene.Fill(s);
         Get<PlayerRecording>().lastBreakPoint.AddComponent<BoxCollider>();
         foreach (var l in UnityEngine.Object.FindObjectsOfType<LangText>()) if (l.GetComponent<Text>() == null) l.gameObject.AddComponent<Text>();
         root.SetActive(true);

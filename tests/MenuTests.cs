@@ -396,7 +396,7 @@ public class MenuTests : SceneTest
         {
             Host.frameTime = 1f / 57.5f;
             Scene.Add<SavingManager>();
-            Scene.Add<CameraFollow>();
+            Scene.Fill(Scene.Add<CameraFollow>());
             var level = Scene.Add<QualityCheck>().gameObject;
             level.AddComponent<FPSCounter>();
             var game = new GameObject("MenuInGame");
