@@ -49,6 +49,7 @@ public class LevelTests : SceneTest
         Set(Get<Anim_Start_Control>(), "canv_text", Part("canv_text").GetComponent<Animator>());
         Set(Get<Anim_Start_Control>(), "canv_skip", Part("canv_skip").GetComponent<Animator>());
         foreach (var t in extra) Add(t, Part(t.Name, true));
+        Get<CameraFollow>().player = player.transform;
         Get<PlayerRecording>().pl_record_obj = Enumerable.Range(0, 200).Select(i => new GameObject("rec").transform).ToArray();
         foreach (var c in made.ToList()) Scene.Fill(c, 14);
         foreach (var r in UnityEngine.Object.FindObjectsOfType<level_08_rock_fall>()) Scene.Fill(r, 2);
@@ -274,7 +275,7 @@ public class LevelTests : SceneTest
         Assert.InRange(float.Parse(SavingManager.getData(10, "time")), 2.9f, 3.1f);
         Saved(10, "enm", "1");
         Saved(1, "all_mdl", "1");
-        Host.Run(1f);
+        Host.Run(2.2f);
         Shown(5);
         Assert.Equal("4", scores.broken_trees.text);
         Assert.Equal("110", scores.medal.text);
@@ -308,7 +309,7 @@ public class LevelTests : SceneTest
         StartRun("level_03", typeof(TriggerGameOver));
         Host.Trigger(Get<TriggerGameOver>(), Hit);
         Shown(6);
-        Host.Run(0.6f);
+        Host.Run(2.1f);
         Shown(5);
         Get<MenuInGame>().finishToMenu();
         Host.Run(1f);
@@ -331,7 +332,7 @@ public class LevelTests : SceneTest
         Host.Run(2f);
         Host.Trigger(coin, Hit);
         menu.setGameOver(true);
-        Host.Run(0.6f);
+        Host.Run(2.1f);
         Shown(10);
         Assert.True(Read<Button>(menu, "butCheckpointMoney").interactable);
         menu.checkpointGoCoins();
@@ -343,7 +344,7 @@ public class LevelTests : SceneTest
         Assert.Equal(-10f, rb.velocity.z);
 
         menu.setGameOver(true);
-        Host.Run(0.6f);
+        Host.Run(1f);
         Shown(9);
         Assert.NotEqual("show", Page(10));
         Host.Run(0.5f);
@@ -369,7 +370,7 @@ public class LevelTests : SceneTest
         music.time = 30f;
         Host.Run(3f);
         menu.setGameOver(false);
-        Host.Run(0.6f);
+        Host.Run(2.1f);
         menu.checkpointGoKey();
         Saved(1, "keys", "2");
         Host.Run(0.6f);
@@ -393,7 +394,7 @@ public class LevelTests : SceneTest
         menu.setCheckpoint(1);
         Host.Run(0.3f);
         menu.setGameOver(false);
-        Host.Run(0.6f);
+        Host.Run(2.1f);
         Data(1, "keys", "0");
         menu.checkpointGoKey();
         Shown(13);
@@ -557,7 +558,8 @@ public class LevelTests : SceneTest
         Host.Run(0.3f);
         between();
         Get<MenuInGame>().setGameOver(false);
-        Host.Run(0.6f);
+        // Game over slows time to a quarter (CameraFollow.setTimeBool), so its page comes 0.5 game seconds, 2 s, later.
+        Host.Run(2.1f);
         Data(1, "gold", "25");
         Get<MenuInGame>().checkpointGoCoins();
         Host.Run(0.6f);
@@ -592,7 +594,7 @@ public class LevelTests : SceneTest
     {
         var enemy = new GameObject("enemy") { tag = "Enemy" }.AddComponent<EnemyRecording>();
         BuildLevel();
-        Scene.Fill(enemy);
+        Scene.Fill(Scene.Fill(enemy).spl_cont);
         Dec(0, "isEnmOn", "1");
         Data(10, "time", "50");
         Data(10, "enm", "1");
