@@ -61,4 +61,15 @@ public class BootTests : SceneTest
         Assert.Equal("start_game", SceneManager.GetActiveScene().name);
         Assert.True(Appodeal.consent);
     }
+
+    [Fact]
+    public void FacebookHidingTheGamePausesTimeAndShowingItResumes()
+    {
+        BuildBootScene();
+        Assert.True(Facebook.Unity.FB.IsInitialized);
+        Facebook.Unity.FB.onHideUnity(false);
+        Assert.Equal(0f, Time.timeScale);
+        Facebook.Unity.FB.onHideUnity(true);
+        Assert.Equal(1f, Time.timeScale);
+    }
 }

@@ -10,8 +10,8 @@ namespace Facebook.Unity
     public static class FB
     {
         public static bool IsInitialized { get; private set; }
-        public static int activations;
         public static readonly List<string> events = new List<string>();
+        // What the host calls when the app is hidden or shown again.
         public static HideUnityDelegate onHideUnity;
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHide)
@@ -20,7 +20,7 @@ namespace Facebook.Unity
             onHideUnity = onHide;
             onInitComplete?.Invoke();
         }
-        public static void ActivateApp() { activations++; UnityEngine.Debug.Log("FB.ActivateApp"); }
+        public static void ActivateApp() { UnityEngine.Debug.Log("FB.ActivateApp"); }
         public static void LogAppEvent(string logEvent, float? valueToSum = null, Dictionary<string, object> parameters = null)
         {
             events.Add(logEvent);

@@ -8,7 +8,6 @@ namespace UnityEngine.Events
     {
         readonly List<Action> listeners = new List<Action>();
         public void AddListener(Action a) { listeners.Add(a); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
     }
     public class UnityEvent<T0, T1>
@@ -35,16 +34,10 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1f;
     }
     public class Selectable : Behaviour { public bool interactable { get; set; } = true; }
     public class Button : Selectable { public Events.UnityEvent onClick { get; } = new Events.UnityEvent(); }
-    public class Slider : Selectable
-    {
-        float v;
-        public Events.UnityEvent<float> onValueChanged { get; } = new Events.UnityEvent<float>();
-        public float value { get => v; set { if (v == value) return; v = value; onValueChanged.Invoke(value); } }
-    }
+    public class Slider : Selectable { public float value { get; set; } }
     public class GraphicRaycaster : Behaviour { }
 }
 
@@ -53,7 +46,5 @@ namespace UnityEngine
     public class CanvasGroup : Component
     {
         public float alpha { get; set; } = 1f;
-        public bool interactable { get; set; } = true;
-        public bool blocksRaycasts { get; set; } = true;
     }
 }

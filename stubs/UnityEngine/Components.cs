@@ -41,14 +41,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float fieldOfView { get; set; } = 60f;
-        public static Camera main
-        {
-            get
-            {
-                var tagged = GameObject.FindWithTag("MainCamera");
-                return tagged != null ? tagged.GetComponent<Camera>() : Object.FindObjectOfType<Camera>();
-            }
-        }
         // A ray from the camera through the screen point, for a perspective camera of fieldOfView.
         public Ray ScreenPointToRay(Vector3 p)
         {

@@ -28,7 +28,6 @@ namespace UnityEngine
             Time.realtimeSinceStartup += frameTime;
             Time.time += Time.deltaTime;
             Time.timeSinceLevelLoad += Time.deltaTime;
-            Time.frameCount++;
 
             foreach (var b in Live().Where(b => !b.started).ToList())
                 if (b.live && !b.started) { b.started = true; b.Message("Start"); }
@@ -114,7 +113,6 @@ namespace UnityEngine
         }
         // As in Unity, trigger and collision messages reach disabled scripts too.
         static bool Physical(string message) { return message.StartsWith("OnTrigger") || message.StartsWith("OnCollision"); }
-        public static void Click(UI.Button button) { button.onClick.Invoke(); }
     }
 
     public static class Time
@@ -125,13 +123,12 @@ namespace UnityEngine
         public static float unscaledDeltaTime { get; internal set; }
         public static float realtimeSinceStartup { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
-        public static int frameCount { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         internal static void Reset()
         {
             time = deltaTime = unscaledTime = unscaledDeltaTime = realtimeSinceStartup = timeSinceLevelLoad = 0;
-            frameCount = 0; fixedDeltaTime = 0.02f; timeScale = 1f;
+            fixedDeltaTime = 0.02f; timeScale = 1f;
         }
     }
 

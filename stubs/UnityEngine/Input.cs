@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public Vector2 position { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     public static class Input
@@ -24,7 +23,7 @@ namespace UnityEngine
         public static bool GetMouseButtonUp(int button) { return mouseUp.Contains(button); }
 
         // The host's side: what the next frame sees.
-        public static void AddTouch(Vector2 position, TouchPhase phase, int fingerId = 0) { frameTouches.Add(new Touch { position = position, phase = phase, fingerId = fingerId }); }
+        public static void AddTouch(Vector2 position, TouchPhase phase) { frameTouches.Add(new Touch { position = position, phase = phase }); }
         public static void PressKey(KeyCode key) { keysDown.Add(key); }
         public static void ReleaseMouseButton(int button) { mouseUp.Add(button); }
         internal static void EndFrame() { frameTouches.Clear(); keysDown.Clear(); mouseUp.Clear(); }

@@ -30,11 +30,6 @@ namespace UnityEngine
             else if (o is Component c) c.DestroyComponent();
             else o.destroyed = true;
         }
-        public static void DontDestroyOnLoad(Object o)
-        {
-            GameObject go = o as GameObject ?? (o as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keep = true;
-        }
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object
         {
@@ -46,7 +41,6 @@ namespace UnityEngine
     {
         internal static readonly List<GameObject> all = new List<GameObject>();
         internal readonly List<Component> components = new List<Component>();
-        internal bool keep;
         bool active = true;
 
         public GameObject() : this("New Game Object") { }
@@ -63,7 +57,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public bool activeSelf => active;
         public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
-        public bool CompareTag(string t) { return tag == t; }
 
         public T AddComponent<T>() where T : Component, new()
         {
@@ -107,9 +100,7 @@ namespace UnityEngine
                 return all.FirstOrDefault(g => g.name == path && g.activeInHierarchy);
             return null;
         }
-        public static GameObject FindWithTag(string tag) { return all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-        public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-        public static GameObject[] FindGameObjectsWithTag(string tag) { return all.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
+        public static GameObject FindGameObjectWithTag(string tag) { return all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
 
         internal void DestroyTree()
         {
@@ -129,7 +120,6 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public new string name { get => gameObject.name; set => gameObject.name = value; }
-        public bool CompareTag(string t) { return gameObject.tag == t; }
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() { return transform.ChildComponents<T>(false).FirstOrDefault(); }
@@ -166,7 +156,6 @@ namespace UnityEngine
                 else if (!value && live) Disable();
             }
         }
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
 
         internal void Wake()
         {
@@ -233,9 +222,6 @@ namespace UnityEngine
             return c;
         }
         public Coroutine StartCoroutine(string method) { var c = StartCoroutine((IEnumerator)Message(method)); c.method = method; return c; }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.coroutines.Where(c => c.owner == (object)this && c.stack.Contains(routine))) c.done = true; }
-        public void StopCoroutine(string method) { foreach (var c in Host.coroutines.Where(c => c.owner == (object)this && c.method == method)) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in Host.coroutines.Where(c => c.owner == (object)this)) c.done = true; }
     }
 

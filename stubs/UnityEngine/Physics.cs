@@ -10,7 +10,6 @@ namespace UnityEngine
     {
         public Vector3 velocity { get; set; }
         public float drag { get; set; }
-        public float mass { get; set; } = 1f;
         public bool useGravity { get; set; } = true;
         public bool isKinematic { get; set; }
 
@@ -20,9 +19,9 @@ namespace UnityEngine
             float dt = Time.fixedDeltaTime;
             switch (mode)
             {
-                case ForceMode.Force: velocity += force * dt / mass; break;
+                case ForceMode.Force: velocity += force * dt; break;
                 case ForceMode.Acceleration: velocity += force * dt; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
+                case ForceMode.Impulse: velocity += force; break;
                 case ForceMode.VelocityChange: velocity += force; break;
             }
         }
@@ -40,8 +39,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isTrigger { get; set; }
-        public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         internal virtual float Hit(Ray ray) { return -1; }
     }
     public class SphereCollider : Collider

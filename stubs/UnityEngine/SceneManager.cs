@@ -36,7 +36,7 @@ namespace UnityEngine.SceneManagement
         public static void LoadScene(int buildIndex) { LoadScene(buildScenes[buildIndex]); }
         public static void LoadScene(string name)
         {
-            foreach (var g in GameObject.all.Where(g => g.transform.parent == null && !g.keep).ToList()) Object.Destroy(g);
+            foreach (var g in GameObject.all.Where(g => g.transform.parent == null).ToList()) Object.Destroy(g);
             active = new Scene { name = name, buildIndex = buildScenes.IndexOf(name) };
             Time.timeSinceLevelLoad = 0;
             Debug.Log("Scene loaded: " + name);

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         readonly List<Transform> children = new List<Transform>();
         Transform parentT;
@@ -14,7 +14,6 @@ namespace UnityEngine
         public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform parent { get => parentT; set => SetParent(value); }
-        public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int i) { return children[i]; }
         public void SetParent(Transform p) { SetParent(p, true); }
@@ -46,11 +45,7 @@ namespace UnityEngine
             get => parentT == null ? localRotation : parentT.rotation * localRotation;
             set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
 
         public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(localScale, p); }
         public Vector3 InverseTransformPoint(Vector3 p)
@@ -59,7 +54,6 @@ namespace UnityEngine
             return new Vector3(d.x / localScale.x, d.y / localScale.y, d.z / localScale.z);
         }
         public void Translate(Vector3 v) { position += rotation * v; }
-        public void Rotate(Vector3 euler) { localRotation = localRotation * Quaternion.Euler(euler); }
 
         internal IEnumerable<Transform> Subtree()
         {
@@ -71,6 +65,5 @@ namespace UnityEngine
         {
             return Subtree().Where(t => includeInactive || t.gameObject.activeInHierarchy).SelectMany(t => t.gameObject.components.OfType<T>()).ToArray();
         }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
     }
 }
