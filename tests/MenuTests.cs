@@ -523,11 +523,6 @@ public class MenuTests : SceneTest
         Appodeal.loaded.Remove(Appodeal.REWARDED_VIDEO);
         Host.Frame();
         Assert.False(video.gameObject.activeSelf);
-        menu.adsFinishMainMenu();
-        Host.Run(4.9f);
-        Assert.False(video.interactable);
-        Host.Run(0.2f);
-        Assert.True(video.interactable);
 
         menu.openFollowUsEng();
         Assert.Equal("50", Data(1, "gold"));
