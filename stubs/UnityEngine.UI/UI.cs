@@ -1,15 +1,9 @@
-// Stand-in for UnityEngine.UI and UnityEngine.Events: plain widgets that keep what is set; clicks and slider changes come from the host.
+// Stand-in for UnityEngine.UI and UnityEngine.Events: plain widgets that keep what is set, and the events IAP buttons call.
 using System;
 using System.Collections.Generic;
 
 namespace UnityEngine.Events
 {
-    public class UnityEvent
-    {
-        readonly List<Action> listeners = new List<Action>();
-        public void AddListener(Action a) { listeners.Add(a); }
-        public void Invoke() { foreach (var a in listeners.ToArray()) a(); }
-    }
     public class UnityEvent<T0, T1>
     {
         readonly List<Action<T0, T1>> listeners = new List<Action<T0, T1>>();
@@ -36,7 +30,7 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
     }
     public class Selectable : Behaviour { public bool interactable { get; set; } = true; }
-    public class Button : Selectable { public Events.UnityEvent onClick { get; } = new Events.UnityEvent(); }
+    public class Button : Selectable { }
     public class Slider : Selectable { public float value { get; set; } }
     public class GraphicRaycaster : Behaviour { }
 }
