@@ -61,7 +61,9 @@ namespace UnityEngine
 
     public static class SystemInfo
     {
-        public static string deviceUniqueIdentifier { get; set; } = Environment.MachineName.GetHashCode().ToString("x8");
+        // Stable on one machine: drawn from its name.
+        public static string deviceUniqueIdentifier { get; set; } =
+            Convert.ToHexString(System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.UTF8.GetBytes(Environment.MachineName))).Substring(0, 16).ToLowerInvariant();
     }
 
     public enum FogMode { Linear }
