@@ -12,28 +12,9 @@ public class LangTests : SceneTest, IDisposable
     public LangTests() { LocalizationSupport.SetLanguage("English"); NotificationManager.sent.Clear(); }
     public new void Dispose() { LocalizationSupport.SetLanguage("English"); base.Dispose(); }
 
-    // Makes a component on an inactive object, fills it, then wakes it as the scene would.
-    static T Make<T>(Action<T> set = null) where T : Component, new()
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        var c = go.AddComponent<T>();
-        set?.Invoke(c);
-        Scene.Fill(c);
-        go.SetActive(true);
-        return c;
-    }
-
-    static LangText Label()
-    {
-        var go = new GameObject("label");
-        go.AddComponent<Text>();
-        return go.AddComponent<LangText>();
-    }
-
     static Animator[] Pages(int n)
     {
-        return Enumerable.Range(0, n).Select(i => Make<AnimDisable>(a => a.animChild = new Animator[0]).gameObject.AddComponent<Animator>()).ToArray();
+        return Enumerable.Range(0, n).Select(i => Scene.Wake<AnimDisable>(a => a.animChild = new Animator[0]).gameObject.AddComponent<Animator>()).ToArray();
     }
 
     // The menu scene as far as its first frame needs it; the save is set before MenuGame starts.
@@ -42,11 +23,11 @@ public class LangTests : SceneTest, IDisposable
         Scene.Add<SavingManager>();
         SavingManager.setDecData(0, "lang", lang);
         SavingManager.setDecData(0, "first", first);
-        Make<CanvSwitch>(c => c.anims = Pages(44));
-        Make<GameService>();
-        Make<LangSelection>();
-        Make<MenuGame>();
-        var popup = Make<InfoPopup>(p => p.body_item = Label());
+        Scene.Wake<CanvSwitch>(c => c.anims = Pages(44));
+        Scene.Wake<GameService>();
+        Scene.Wake<LangSelection>();
+        Scene.Wake<MenuGame>();
+        var popup = Scene.Wake<InfoPopup>(p => p.body_item = Scene.Label());
         Host.Frame();
         return popup;
     }
@@ -55,8 +36,8 @@ public class LangTests : SceneTest, IDisposable
     public void ALabelShowsTheEnglishTextOfItsKeyAndAnotherKeyReplacesIt()
     {
         Scene.Add<SavingManager>();
-        Make<MenuGame>();
-        var popup = Make<InfoPopup>(p => p.body_item = Label());
+        Scene.Wake<MenuGame>();
+        var popup = Scene.Wake<InfoPopup>(p => p.body_item = Scene.Label());
 
         popup.showInfo("info_b1");
         Assert.Equal("Reach level 5 to unlock this ball.", popup.body_item.GetComponent<Text>().text);
@@ -92,11 +73,11 @@ public class LangTests : SceneTest, IDisposable
     {
         Scene.Add<SavingManager>();
         SavingManager.setDecData(0, "lang", "Russian");
-        Make<CanvSwitchGame>(c => c.anims = Pages(14));
-        Make<LangManager>();
-        Make<MenuInGame>();
-        var label = Label();
-        var intro = Make<Anim_Start_Control>(a => typeof(Anim_Start_Control).GetField("lang_text", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a, label));
+        Scene.Wake<CanvSwitchGame>(c => c.anims = Pages(14));
+        Scene.Wake<LangManager>();
+        Scene.Wake<MenuInGame>();
+        var label = Scene.Label();
+        var intro = Scene.Wake<Anim_Start_Control>(a => typeof(Anim_Start_Control).GetField("lang_text", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(a, label));
         Host.Frame();
 
         intro.updateCanvText("train02");

@@ -31,38 +31,19 @@ public class ProgressTests : SceneTest, IDisposable
         base.Dispose();
     }
 
-    // A component whose Awake needs its inspector fields: filled before it wakes, as in a loaded scene.
-    static T Awake<T>(Action<T> set = null) where T : Component, new()
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        T c = go.AddComponent<T>();
-        set?.Invoke(c);
-        Scene.Fill(c);
-        go.SetActive(true);
-        return c;
-    }
-
-    static LangText Lang()
-    {
-        var go = new GameObject("lang");
-        go.AddComponent<Text>();
-        return go.AddComponent<LangText>();
-    }
-
     static string Shown(LangText l) { return l.GetComponent<Text>().text; }
 
     // The menu scene's part of it: the save, the menu, sounds, the loader and the Google Play service.
     static GameService Menu()
     {
         Scene.Add<SavingManager>();
-        Awake<MenuGame>();
-        Awake<AudioManager>();
+        Scene.Wake<MenuGame>();
+        Scene.Wake<AudioManager>();
         Scene.Add<LoadManager>();
-        return Awake<GameService>(g =>
+        return Scene.Wake<GameService>(g =>
         {
-            g.warning_lang1 = Lang(); g.warning_lang2 = Lang(); g.warning_lang3 = Lang();
-            g.error_lang1 = Lang(); g.error_lang2 = Lang(); g.error_lang3 = Lang();
+            g.warning_lang1 = Scene.Label(); g.warning_lang2 = Scene.Label(); g.warning_lang3 = Scene.Label();
+            g.error_lang1 = Scene.Label(); g.error_lang2 = Scene.Label(); g.error_lang3 = Scene.Label();
         });
     }
 

@@ -45,6 +45,26 @@ public static class Scene
         return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
     }
 
+    // A component on an inactive object, set and filled, then woken as the scene would (its Awake sees its fields).
+    public static T Wake<T>(Action<T> set = null) where T : Component, new()
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        var c = go.AddComponent<T>();
+        set?.Invoke(c);
+        Fill(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    // A label: a LangText with the UI Text it writes into.
+    public static LangText Label()
+    {
+        var go = new GameObject("label");
+        go.AddComponent<UnityEngine.UI.Text>();
+        return go.AddComponent<LangText>();
+    }
+
     // Fills the unset public and [SerializeField] fields of a component with new objects, as the scene would:
     // arrays get `size` items; components get a new object of their own (or the shared singleton).
     public static T Fill<T>(T c, int size = 32) where T : Component
