@@ -43,13 +43,6 @@ static class Program
         string last = null;
         while (!loaded && !Host.QuitRequested)
         {
-            if (commands.TryDequeue(out var cmd))
-            {
-                if (cmd == "yes") init.yesGDPR();
-                else if (cmd == "no") init.noGDPR();
-                else if (cmd == "learn") init.learnMoreGDPR();
-                else if (cmd != "") Console.WriteLine("commands: yes, no, learn");
-            }
             Host.Frame();
             if (loaded) break;
             string screen = panel.activeSelf
@@ -60,6 +53,14 @@ static class Program
             {
                 Console.WriteLine("input closed with the consent panel open");
                 return 1;
+            }
+            // A command is a click on what the last frame showed: none reaches the scene before its first frame.
+            if (commands.TryDequeue(out var cmd))
+            {
+                if (cmd == "yes") init.yesGDPR();
+                else if (cmd == "no") init.noGDPR();
+                else if (cmd == "learn") init.learnMoreGDPR();
+                else if (cmd != "") Console.WriteLine("commands: yes, no, learn");
             }
             Thread.Sleep((int)(Host.frameTime * 1000));
         }

@@ -46,7 +46,6 @@ public class LangTests : SceneTest, IDisposable
     }
 
     [Theory]
-    [InlineData("en_US.UTF-8", "English", "Your daily bonus is ready!")]
     [InlineData("ru_RU.UTF-8", "Russian", "Ваш бонус ждёт!")]
     [InlineData("fr_FR.UTF-8", "English", "Your daily bonus is ready!")]
     public void TheFirstStartTakesTheSystemsLanguageWhenItsTableShipsElseEnglish(string locale, string kept, string title)

@@ -138,7 +138,6 @@ public class LevelTests : SceneTest
         var cm = Get<ControlManager>();
         Set(cm, "touchInputMask", (LayerMask)1);
         button.tag = tag;
-        button.enabled = true;
         cm.transform.position = new Vector3(0, 100, 0);
         button.transform.position = cm.transform.position + new Vector3(0, 0, 10);
         Input.AddTouch(new Vector2(Screen.width / 2f, Screen.height / 2f), TouchPhase.Began);

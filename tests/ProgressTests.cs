@@ -75,6 +75,8 @@ public class ProgressTests : SceneTest, IDisposable
         Restart();
         Assert.False(PlayerPrefs.HasKey("gameData"));
         Assert.True(Host.QuitRequested);
+        Restart();
+        Assert.False(Host.QuitRequested);
     }
 
     [Fact]

@@ -49,7 +49,7 @@ namespace UnityEngine
         public static int targetFrameRate { get; set; } = -1;
         public static readonly List<string> openedURLs = new List<string>();
         public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL: " + url); }
-        public static void Quit() { Debug.Log("Application.Quit"); Host.quit = true; }
+        public static void Quit() { Debug.Log("Application.Quit"); PlayerPrefs.Save(); Host.quit = true; }
     }
 
     public static class Debug

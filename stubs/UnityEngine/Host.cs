@@ -96,16 +96,20 @@ namespace UnityEngine
         }
 
         // What the physics engine would report to the scripts of both objects.
+        // Nothing when the collider of either object is switched off.
         public static void Trigger(Component a, Component b, bool enter = true)
         {
+            if (Off(a) || Off(b)) return;
             Send(a.gameObject, enter ? "OnTriggerEnter" : "OnTriggerExit", b.GetComponent<Collider>());
             Send(b.gameObject, enter ? "OnTriggerEnter" : "OnTriggerExit", a.GetComponent<Collider>());
         }
         public static void Collide(Component a, Component b, bool enter = true, Vector3 relativeVelocity = default)
         {
+            if (Off(a) || Off(b)) return;
             Send(a.gameObject, enter ? "OnCollisionEnter" : "OnCollisionExit", new Collision(b.gameObject, relativeVelocity));
             Send(b.gameObject, enter ? "OnCollisionEnter" : "OnCollisionExit", new Collision(a.gameObject, relativeVelocity));
         }
+        static bool Off(Component c) { var col = c.GetComponent<Collider>(); return col != null && !col.enabled; }
         public static void Send(GameObject target, string message, params object[] args)
         {
             foreach (var m in target.components.OfType<MonoBehaviour>().ToList())
