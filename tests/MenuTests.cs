@@ -128,7 +128,7 @@ public class MenuTests : SceneTest
         SavingManager.setDecData(1, "00", "0");
         SavingManager.setDecData(1, "01", "1");
         Put(6, "lvls_unlck", "1");
-        Put(7, "time", "12.5", "artfct", "2");
+        Put(7, "time", "63.30", "artfct", "2");
         Put(8, "time", "65.75", "enm", "3", "spec", "2");
         BuildMenu();
         Host.Frame();
@@ -136,7 +136,7 @@ public class MenuTests : SceneTest
         Assert.Equal(0.5f, Get<Slider>(menu, "volume_sound").value);
         Assert.Same(maps.medal_sprites[0], maps.map_detail_time_medal[0].sprite);
         Assert.Same(maps.medal_sprites[1], maps.world_medal[1].sprite);
-        Assert.Equal("00:12.50", Text(maps.map_detail_time_text_anim[0]));
+        Assert.Equal("01:03.30", Text(maps.map_detail_time_text_anim[0]));
         Assert.Equal(LocalizationSupport.GetString("collected"), Text(maps.map_detail_artifact_text[0]));
         Assert.Equal("done", maps.map_detail_enemy[1].lastPlayed);
         Host.Run(0.16f);
@@ -177,17 +177,19 @@ public class MenuTests : SceneTest
     [Fact]
     public void LevelUpPresentGivesGold()
     {
-        Played("lvl_new", "1");
-        SavingManager.setData(1, "gold", "100");
+        SceneManager.SetActiveForTest("start_game");
+        Played();
+        Put(1, "exp", "1300", "gold", "100");                  // level 3 on the menu's start
+        SavingManager.saveData();
+        Scene.Add<SavingManager>();
         Open();
         menu.start_game();
         Shows(34);
         Assert.Equal("present", Cam);
-        int level = SavingManager.getCurrentLevel();
-        Assert.Equal(level.ToString(), NewLevel.Instance.level_text.text);
+        Assert.Equal("3", NewLevel.Instance.level_text.text);
 
         NewLevel.Instance.closeInfo();
-        Assert.Equal((100 + level * 10).ToString(), Data(1, "gold"));
+        Assert.Equal("130", Data(1, "gold"));
         Assert.Equal("0", Data(6, "lvl_new"));
         Host.Run(1.1f);
         Shows(9);
@@ -197,14 +199,14 @@ public class MenuTests : SceneTest
     public void MapFlowWritesResultsAndUnlocksNextLevel()
     {
         Played("stgs_unlck", "1", "lvls_unlck", "2", "lvl_upd", "0201211");
-        SavingManager.setData(9, "time", "70.25");
+        SavingManager.setData(9, "time", "88.60");
         Open();
         menu.start_game();
         Shows(12);
         Host.Run(1f);
         Assert.Equal("0", Dec(1, "02"));
         Assert.Same(maps.medal_sprites[0], maps.world_medal[2].sprite);
-        Assert.Equal("01:10.25", Text(maps.map_detail_time_text_anim[2]));
+        Assert.Equal("01:28.60", Text(maps.map_detail_time_text_anim[2]));
         Host.Run(5f);
         Assert.Equal("2", Data(9, "artfct"));
         Assert.Equal("2", Data(9, "spec"));
@@ -529,8 +531,10 @@ public class MenuTests : SceneTest
         Assert.False(Get<GameObject>(menu, "followUsEng_text").activeSelf);
         Assert.Equal(AdsManager.custAd_en, Application.openedURLs.Last());
         menu.openFollowUsEng();
-        menu.openFollowUsRus();
         Assert.Equal("50", Data(1, "gold"));
+        Put(6, "followUs", "0");
+        menu.openFollowUsRus();
+        Assert.Equal("100", Data(1, "gold"));
     }
 
     [Fact]
@@ -542,7 +546,9 @@ public class MenuTests : SceneTest
         Assert.StartsWith("market://", Application.openedURLs.Last());
         menu.setGameReviewBad(2);
         Assert.StartsWith("mailto:", Application.openedURLs.Last());
+        canv.switch_page_go_fast(99, 41);
         menu.closeGameReviewWindow();
+        Hides(41);
         menu.dev_note();
         Assert.Equal("1000", Data(1, "gold"));
 

@@ -378,8 +378,6 @@ public class ShopTests : SceneTest
         Assert.Equal(100.0, play.achievements["ACHIEVEMENT_ID_39"]);
         Assert.Equal("2", Data(3, "gl39"));
         Assert.Equal(LocalizationSupport.GetString("gl40"), info.body_item2.GetComponent<Text>().text);
-        play.RefuseSignInForTest(true);
-        play.RefuseSignInForTest(false);
     }
 
     [Fact]

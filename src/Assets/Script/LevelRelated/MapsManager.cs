@@ -821,11 +821,11 @@ public class MapsManager : MonoBehaviour
 
             if (hseconds < 10)
             {
-                time_str = "0" + t2;
+                time_str = "0" + hseconds;
             }
             else
             {
-                time_str = t2.ToString();
+                time_str = hseconds.ToString();
             }
 
             // result
