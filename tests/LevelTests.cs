@@ -55,6 +55,8 @@ public class LevelTests : SceneTest
         foreach (var r in UnityEngine.Object.FindObjectsOfType<level_08_rock_fall>()) Scene.Fill(r, 2);
         foreach (var s in UnityEngine.Object.FindObjectsOfType<SplineController>()) Scene.Fill(s);
         Get<PlayerRecording>().lastBreakPoint.AddComponent<BoxCollider>();
+        Get<start_place>().ready2on.enabled = Get<start_place>().ready3on.enabled = Get<GameScores>().new_best_time.enabled = false;
+        Read<Button>(Get<MenuInGame>(), "butCheckpointMoney").interactable = false;
         foreach (var l in UnityEngine.Object.FindObjectsOfType<LangText>()) if (l.GetComponent<Text>() == null) l.gameObject.AddComponent<Text>();
         root.SetActive(true);
         Pickup<item_artifact>();
@@ -94,6 +96,7 @@ public class LevelTests : SceneTest
     static void DecSaved(int obj, string key, string value) { Assert.Equal(value, SavingManager.getDecData(obj, key)); }
     static void Saved(int obj, string key, string value) { Assert.Equal(value, SavingManager.getData(obj, key)); }
     Collider Hit => player.GetComponent<SphereCollider>();
+    void Checkpoint() { var c = Part("checkpoint", true).AddComponent<TriggerCheckpoint>(); c.index = 1; Host.Trigger(c, Hit); }
 
     [Fact]
     public void ReadyShowsTheTimesAndLaunchesTheRun()
@@ -326,7 +329,7 @@ public class LevelTests : SceneTest
         rb.drag = 0;
         rb.velocity = new Vector3(0, 0, -10);
         var menu = Get<MenuInGame>();
-        menu.setCheckpoint(1);
+        Checkpoint();
         float at = player.transform.position.z;
         Host.Run(2f);
         Host.Trigger(coin, Hit);
@@ -336,7 +339,9 @@ public class LevelTests : SceneTest
         Assert.True(Read<Button>(menu, "butCheckpointMoney").interactable);
         menu.checkpointGoCoins();
         Saved(1, "gold", "5");
-        Host.Run(0.6f);
+        Host.Run(0.5f);
+        Assert.Equal(player.transform.position + Get<CameraFollow>().offset, Get<CameraFollow>().transform.position);
+        Host.Run(0.1f);
         Assert.True(coin.rend1.enabled);
         Shown(0);
         Assert.InRange(player.transform.position.z, at - 3f, at);
@@ -361,7 +366,7 @@ public class LevelTests : SceneTest
         var music = Get<AudioManager>().music;
         music.time = 12f;
         var menu = Get<MenuInGame>();
-        menu.setCheckpoint(1);
+        Checkpoint();
         Host.Run(0.3f);
         float saved = Get<GameTimer>().getTimerTime();
         rocks[0].isKinematic = false;
@@ -390,7 +395,7 @@ public class LevelTests : SceneTest
         var button = new GameObject("buy").AddComponent<IAPButton>();
         button.onPurchaseComplete.AddListener(p => menu.buyKey2());
         button.onPurchaseFailed.AddListener((p, r) => menu.stopPurchaseIndicator());
-        menu.setCheckpoint(1);
+        Checkpoint();
         Host.Run(0.3f);
         menu.setGameOver(false);
         Host.Run(2.1f);
@@ -553,7 +558,7 @@ public class LevelTests : SceneTest
 
     void CheckpointThen(Action between)
     {
-        Get<MenuInGame>().setCheckpoint(1);
+        Checkpoint();
         Host.Run(0.3f);
         between();
         Get<MenuInGame>().setGameOver(false);

@@ -73,6 +73,7 @@ public class enemyRed : MonoBehaviour
             mesh1.enabled = true;
             mesh2.enabled = true;
             col_boom.radius = 2.25f;
+            col_boom.enabled = true;
         }
     }
 }

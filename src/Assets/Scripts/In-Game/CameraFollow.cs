@@ -16,7 +16,7 @@ public class CameraFollow : MonoBehaviour
     public float turn_angle = 5f, shake_back = 3f;
 
     float damp, start_damp, blend_time, fov_target, turn, shake;
-    bool isFollow = true, isControl, isGame = true;
+    bool isFollow = true, isControl, isGame = true, isTeleport;
     Vector3 velocity;
 
     void Awake()
@@ -32,7 +32,12 @@ public class CameraFollow : MonoBehaviour
         {
             turn = Mathf.Clamp(-Input.acceleration.x * 4f, -1f, 1f) * turn_angle;
         }
-        if (isFollow)
+        if (isTeleport)
+        {
+            setTeleport();
+            isTeleport = false;
+        }
+        else if (isFollow)
         {
             transform.position = Vector3.SmoothDamp(transform.position, player.position + offset, ref velocity, isGame ? damp : start_damp);
         }
@@ -154,6 +159,7 @@ public class CameraFollow : MonoBehaviour
     {
         transform.position = player.position + offset;
         velocity = Vector3.zero;
+        isTeleport = true;
     }
 
     public void playerGotoCheckpoint()
