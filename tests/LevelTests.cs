@@ -102,11 +102,12 @@ public class LevelTests : SceneTest
     public void ReadyShowsTheTimesAndLaunchesTheRun()
     {
         BuildLevel();
+        Data(10, "t2", "85.30");
         Host.Run(0.3f);
         var ready = Get<ReadyManager>();
         Shown(7);
         Assert.Equal("01:20.00", ready.gold_time.text);
-        Assert.Equal("01:25.00", ready.silver_time.text);
+        Assert.Equal("01:25.30", ready.silver_time.text);
         Assert.Equal("01:30.00", ready.bronze_time.text);
         Assert.EndsWith("--:--.--", ready.best_time.text);
 

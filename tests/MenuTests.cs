@@ -128,7 +128,7 @@ public class MenuTests : SceneTest
         SavingManager.setDecData(1, "00", "0");
         SavingManager.setDecData(1, "01", "1");
         Put(6, "lvls_unlck", "1");
-        Put(7, "time", "63.30", "artfct", "2");
+        Put(7, "time", "63.53", "artfct", "2");
         Put(8, "time", "65.75", "enm", "3", "spec", "2");
         BuildMenu();
         Host.Frame();
@@ -136,7 +136,7 @@ public class MenuTests : SceneTest
         Assert.Equal(0.5f, Get<Slider>(menu, "volume_sound").value);
         Assert.Same(maps.medal_sprites[0], maps.map_detail_time_medal[0].sprite);
         Assert.Same(maps.medal_sprites[1], maps.world_medal[1].sprite);
-        Assert.Equal("01:03.30", Text(maps.map_detail_time_text_anim[0]));
+        Assert.Equal("01:03.53", Text(maps.map_detail_time_text_anim[0]));
         Assert.Equal(LocalizationSupport.GetString("collected"), Text(maps.map_detail_artifact_text[0]));
         Assert.Equal("done", maps.map_detail_enemy[1].lastPlayed);
         Host.Run(0.16f);

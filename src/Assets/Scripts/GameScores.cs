@@ -604,7 +604,7 @@ public class GameScores : MonoBehaviour
 			float_seconds = float.Parse("0" + floats.Substring(floats.IndexOf('.'), edge));
 		}
 		
-		float_seconds*=100;
+		float_seconds = Mathf.RoundToInt(float_seconds * 100);
 		
 		if(int_minutes < 10)
 			str_minutes = "0" + int_minutes;

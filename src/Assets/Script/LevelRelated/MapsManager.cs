@@ -799,7 +799,7 @@ public class MapsManager : MonoBehaviour
             }
 
             t2 = t2 * 100;
-            hseconds = (int)t2;
+            hseconds = Mathf.RoundToInt(t2);
 
             if (minutes < 10)
             {
