@@ -267,6 +267,7 @@ public class AdsManager : MonoBehaviour, IInterstitialAdListener, IRewardedVideo
     public void onInterstitialClosed()
     {
         print("Interstitial closed");
+        if (isSimpleAd) return;
         Invoke("playPresent", 0.01f);
         HandleShowResult();
     }
@@ -274,6 +275,7 @@ public class AdsManager : MonoBehaviour, IInterstitialAdListener, IRewardedVideo
     public void onInterstitialClicked()
     {
         print("Interstitial clicked");
+        if (isSimpleAd) return;
         Invoke("playPresent", 0.01f);
         HandleShowResult();
     }

@@ -199,7 +199,8 @@ public class MenuTests : SceneTest
     public void MapFlowWritesResultsAndUnlocksNextLevel()
     {
         Played("stgs_unlck", "1", "lvls_unlck", "2", "lvl_upd", "0201211");
-        SavingManager.setData(9, "time", "88.60");
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        SavingManager.setData(9, "time", "88,60");                  // as the level saves it on a German phone
         Open();
         menu.start_game();
         Shows(12);

@@ -260,6 +260,15 @@ public class ProgressTests : SceneTest, IDisposable
         scores.showLeaderboardLevel();
         Assert.Equal(5748, gp.scores[GameService.getScoresID(3)]);
         Assert.Equal("leaderboard " + GameService.getScoresID(3), gp.screens[^1]);
+
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        SavingManager.setData(10, "time", "50,00");                 // as the level saves it on a German phone
+        SavingManager.setDecData(2, "03", "0");
+        scores.reportTimeScores();
+        Assert.Equal(5000, gp.scores[GameService.getScoresID(3)]);
+        SavingManager.setDecData(2, "03", "0");
+        gs.reportTimeScores(3);
+        Assert.Equal("1", SavingManager.getDecData(2, "03"));
     }
 
     [Fact]

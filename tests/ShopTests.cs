@@ -307,6 +307,7 @@ public class ShopTests : SceneTest
         MenuInGame.Instance.yesAgain();
         Assert.Equal("show", gamePages.anims[11].lastPlayed);   // the notice
         Assert.Contains("show ads", Facebook.Unity.FB.events);
+        ads.onInterstitialClicked();                            // the ad was clicked too: handled once
         Assert.Equal(1, PlayerPrefs.GetInt("adsCloseIndex"));
         Host.Run(2.8f);
         Assert.Equal("hide", gamePages.anims[11].lastPlayed);

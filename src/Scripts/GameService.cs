@@ -477,7 +477,7 @@ public class GameService : MonoBehaviour {
     string getLevelTime(int lvl_no) {
         // Get the saved level time to be reported
         string val = SavingManager.getData(lvl_no + 7, "time");
-        val = val.Remove(val.IndexOf('.'), 1);
+        val = val.Remove(val.IndexOfAny(new[] { '.', ',' }), 1);
         return val;
     }
 

@@ -589,7 +589,7 @@ public class GameScores : MonoBehaviour
 		
 		int_seconds = (int)(time % 60);
 		
-		floats = time.ToString();
+		floats = time.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		
 		if(floats.IndexOf('.') == -1)
 		{
@@ -601,7 +601,7 @@ public class GameScores : MonoBehaviour
 			
 			if(edge > 3) edge = 3;
 			
-			float_seconds = float.Parse("0" + floats.Substring(floats.IndexOf('.'), edge));
+			float_seconds = float.Parse("0" + floats.Substring(floats.IndexOf('.'), edge), System.Globalization.CultureInfo.InvariantCulture);
 		}
 		
 		float_seconds = Mathf.RoundToInt(float_seconds * 100);
@@ -644,7 +644,7 @@ public class GameScores : MonoBehaviour
 	{
 		string time_str = SavingManager.getData(MenuInGame.Instance.getLevelIndex()+7, "time");
 		
-		time_str = time_str.Remove(time_str.IndexOf('.'),1);
+		time_str = time_str.Remove(time_str.IndexOfAny(new[] { '.', ',' }),1);
 		
 		return time_str;
 	}

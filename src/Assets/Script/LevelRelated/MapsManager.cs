@@ -782,7 +782,7 @@ public class MapsManager : MonoBehaviour
             minutes = (int)(time / 60);
             seconds = (int)(time % 60);
 
-            time_str = time.ToString();
+            time_str = time.ToString(System.Globalization.CultureInfo.InvariantCulture);
             if (time_str.IndexOf('.') == -1)
             {
                 t2 = 0;
@@ -795,7 +795,7 @@ public class MapsManager : MonoBehaviour
                     dot_index = 3;
                 }
 
-                t2 = float.Parse("0" + time_str.Substring(time_str.IndexOf('.'), dot_index));
+                t2 = float.Parse("0" + time_str.Substring(time_str.IndexOf('.'), dot_index), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             t2 = t2 * 100;
