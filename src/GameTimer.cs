@@ -95,6 +95,8 @@ public class GameTimer : MonoBehaviour
 
 	public void restoreCheckpointTimer ()
 	{
+		lastCount = 0;
+
 		if (MenuInGame.Instance.getCheckpointIndex () == 2) {
 			checkpoint_time = checkpoint_time2;
 		}

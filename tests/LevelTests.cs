@@ -360,7 +360,9 @@ public class LevelTests : SceneTest
     [Fact]
     public void ACheckpointKeepsTheTimerMusicAndRocksForAContinueByKey()
     {
-        StartRun("level_05", typeof(level_05_rocks));
+        BuildLevel("level_05", typeof(level_05_rocks));
+        Data(12, "t3", "5");
+        StartRunReady();
         var rocks = Read<Rigidbody[]>(Get<level_05_rocks>(), "rocks");
         rocks[0].isKinematic = true;
         rocks[0].transform.position = new Vector3(1, 2, 3);
@@ -385,6 +387,8 @@ public class LevelTests : SceneTest
         Assert.Equal(12f, music.time);
         Assert.True(music.isPlaying);
         Assert.InRange(Get<GameTimer>().getTimerTime(), saved - 0.3f, saved + 0.4f);
+        Host.Run(6.6f);
+        Assert.Equal("timer_hide", Get<GameTimer>().anim_timer.lastPlayed);
     }
 
     [Fact]
@@ -455,7 +459,9 @@ public class LevelTests : SceneTest
         var numbers = Get<NumbersManager>().SprImages;
         var scores = Get<IngameScores>();
         Assert.Equal(new[] { numbers[1], numbers[0], numbers[5] }, new[] { scores.specG1.sprite, scores.specG2.sprite, scores.specG3.sprite });
+        scores.gld2.enabled = scores.gld3.enabled = scores.ex2.enabled = scores.ex3.enabled = scores.ex4.enabled = false;
         var (coin, star, energy) = (Pickup<gold_pickup>(), Pickup<item_star>(), Pickup<spec_energy_pickup>());
+        var (coin2, star2) = (Pickup<gold_pickup>(), Pickup<item_star>());
         Host.Frame();
         Host.Trigger(coin, Hit);
         Saved(0, "gold", "1");
@@ -467,6 +473,14 @@ public class LevelTests : SceneTest
         Host.Trigger(energy, Hit);
         Assert.Same(numbers[1], scores.spec3.sprite);
         Assert.Equal(1, scores.getSpecCount());
+        Data(0, "gold", "99");
+        Host.Trigger(coin2, Hit);
+        Assert.True(scores.gld2.enabled);
+        Data(0, "ex_stars", "1000");
+        Host.Trigger(star2, Hit);
+        Assert.True(scores.ex2.enabled && scores.ex3.enabled);
+        CheckpointThen(() => { for (int i = 0; i < 9; i++) scores.increaseSpec(); });
+        Assert.Equal(new[] { numbers[0], numbers[1] }, new[] { scores.spec2.sprite, scores.spec3.sprite });
     }
 
     [Fact]

@@ -71,6 +71,9 @@ public class IngameScores : MonoBehaviour
         {
             if (!this.ex4.enabled)
             {
+                this.ex1.enabled = true;
+                this.ex2.enabled = true;
+                this.ex3.enabled = true;
                 this.ex4.enabled = true;
                 this.exp_comma1.enabled = true;
             }
@@ -101,7 +104,10 @@ public class IngameScores : MonoBehaviour
         else
         {
             if (!this.gld3.enabled)
+            {
+                this.gld2.enabled = true;
                 this.gld3.enabled = true;
+            }
 
             gld1.sprite = NumbersManager.Instance.getSprite(intParse.ParseFast("" + val.ToString().Substring(0, 1)));
             gld2.sprite = NumbersManager.Instance.getSprite(intParse.ParseFast("" + val.ToString().Substring(1, 1)));
@@ -164,6 +170,7 @@ public class IngameScores : MonoBehaviour
     public void loadCheckpoint()
     {
         spec = specCheckpoint - 1;
+        spec1.sprite = spec2.sprite = NumbersManager.Instance.getSprite(0);
         increaseSpec();
     }
 }
