@@ -44,6 +44,7 @@ public class AudioEnemyManager : MonoBehaviour
         item_protected.Pause();
         item_star.Pause();
         sound_go.Pause();
+        water_run.Pause();
     }
 
     public void UnPauseSound()
@@ -53,6 +54,7 @@ public class AudioEnemyManager : MonoBehaviour
         item_protected.UnPause();
         item_star.UnPause();
         sound_go.UnPause();
+        water_run.UnPause();
     }
 
     public void playItemSpeed()

@@ -39,6 +39,8 @@ public class getItemMove : MonoBehaviour
 
 		isMove = false;
 		enabled = false;
+		speed = 5;
+		velocity = Vector3.zero;
 	}
 
 	void OnTriggerEnter (Collider obj_col)

@@ -151,6 +151,7 @@ public class IngameScoresShow : MonoBehaviour
         {
             case 0:
                 this.CancelInvoke("resetExp1");
+                this.resetExp1();
                 this.exp1_anim.enabled = true;
 
                 if (value >= 100)
@@ -183,6 +184,7 @@ public class IngameScoresShow : MonoBehaviour
                 break;
             case 1:
                 this.CancelInvoke("resetExp2");
+                this.resetExp2();
                 this.exp2_anim.enabled = true;
 
                 if (value >= 100)
@@ -215,6 +217,7 @@ public class IngameScoresShow : MonoBehaviour
                 break;
             case 2:
                 this.CancelInvoke("resetExp3");
+                this.resetExp3();
                 this.exp3_anim.enabled = true;
 
                 if (value >= 100)
@@ -247,6 +250,7 @@ public class IngameScoresShow : MonoBehaviour
                 break;
             case 3:
                 this.CancelInvoke("resetExp4");
+                this.resetExp4();
                 this.exp4_anim.enabled = true;
 
                 if (value >= 100)
