@@ -62,9 +62,12 @@ public class spec_laserBoom : MonoBehaviour {
         }
     }
     public void loadCheckpoint() {
+        CancelInvoke("colBoom");
+        isExploded = isExploded_checkpoint;
         if (isUsed_checkpoint) {
             if (isExploded_checkpoint == false) {
-                Invoke("colBoom", colBoomTimeCheckpoint);
+                colBoomTime = Time.timeSinceLevelLoad - colBoomTimeCheckpoint;
+                Invoke("colBoom", 3 - colBoomTimeCheckpoint);
             } else if (spr2_frame != 0) {
                 spr_boom2.time = spr2_frame;
                 spr_boom2.Play();
