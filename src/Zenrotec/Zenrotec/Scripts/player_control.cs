@@ -500,6 +500,7 @@ public class player_control : MonoBehaviour
     {
         inAir = true;
         inAirCount = 0;
+        CancelInvoke("inAirCounter");
         InvokeRepeating("inAirCounter", 0.5f, 0.5f);
         sound_go_down();
 
