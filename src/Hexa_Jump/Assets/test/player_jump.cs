@@ -37,6 +37,7 @@ public class player_jump : MonoBehaviour {
 
 	public void setAbility()
 	{
+		CancelInvoke ("stopAbility");
 		AudioManager.Instance.playItemJump ();
 
 		isAbility = true;
