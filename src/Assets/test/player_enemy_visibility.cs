@@ -54,7 +54,7 @@ public class player_enemy_visibility : MonoBehaviour {
 		if (mat [0].GetFloat ("_Alpha") < show_alpha) {
 			
 			mat_alpha += 0.02f;
-			mat_alpha_normal += 0.02f;
+			mat_alpha_normal = Mathf.Clamp (mat_alpha_normal + 0.02f, hide_alpha_normal, show_alpha_normal);
 
 			mat [0].SetFloat ("_Alpha", mat_alpha);
 			mat [1].SetFloat ("_Alpha", mat_alpha_normal);
@@ -70,7 +70,7 @@ public class player_enemy_visibility : MonoBehaviour {
 		if (mat [0].GetFloat ("_Alpha") > hide_alpha) {
 			
 			mat_alpha -= 0.02f;
-			mat_alpha_normal -= 0.02f;
+			mat_alpha_normal = Mathf.Clamp (mat_alpha_normal - 0.02f, hide_alpha_normal, show_alpha_normal);
 
 			mat [0].SetFloat ("_Alpha", mat_alpha);
 			mat [1].SetFloat ("_Alpha", mat_alpha_normal);
