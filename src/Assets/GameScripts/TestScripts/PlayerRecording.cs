@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 public class PlayerRecordingTEST : MonoBehaviour {
@@ -104,7 +105,7 @@ public class PlayerRecordingTEST : MonoBehaviour {
 				}
 			}
 		}
-		vector_value.Set(float.Parse(rec_x), float.Parse(rec_y), float.Parse(rec_z));
+		vector_value.Set(float.Parse(rec_x, CultureInfo.InvariantCulture), float.Parse(rec_y, CultureInfo.InvariantCulture), float.Parse(rec_z, CultureInfo.InvariantCulture));
 	}
 
 	public void saveRecording () {
