@@ -61,6 +61,7 @@ public class enemyRed : MonoBehaviour
             isUsed = false;
             CancelInvoke("go");
             CancelInvoke("boom");
+            CancelInvoke("stop_boom");
             col.enabled = true;
             spl_cont.reset();
             snd_start.Stop();

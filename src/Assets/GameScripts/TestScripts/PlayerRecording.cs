@@ -32,7 +32,7 @@ public class PlayerRecordingTEST : MonoBehaviour {
 
 	void Update () {
 
-		if (Input.GetMouseButtonUp(0)) {
+		if (Input.GetMouseButtonUp(0) && !IsInvoking("recording")) {
 			startRecord();
 			Debug.Log("record is started");
 		}

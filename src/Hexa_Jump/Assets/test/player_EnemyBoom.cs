@@ -30,6 +30,7 @@ public class player_EnemyBoom : MonoBehaviour {
 			spr1.Stop ();
 		}
 		spr1.Play ();
+		CancelInvoke ("Stop1");
 		Invoke ("Stop1", 5.5f);
 	}
 
@@ -39,6 +40,7 @@ public class player_EnemyBoom : MonoBehaviour {
 			spr2.Stop ();
 		}
 		spr2.Play ();
+		CancelInvoke ("Stop2");
 		Invoke ("Stop2", 1.5f);
 	}
 
@@ -48,6 +50,7 @@ public class player_EnemyBoom : MonoBehaviour {
 			spr3.Stop ();
 		}
 		spr3.Play ();
+		CancelInvoke ("Stop3");
 		Invoke ("Stop3", 2f);
 	}
 

@@ -72,7 +72,7 @@ public class player_protected : MonoBehaviour {
 		if (!isAbility) {
 			enabled = false;
 			player_boom.Instance.Stop1 ();
-			col.radius = float.Parse (SavingManager.getData (28, "stop_speed"));
+			setStopSpeed ();
 			SavingManager.setData (0, "isPrt", "0");
 			AudioManager.Instance.stopItemProtected ();
 		}
@@ -84,7 +84,7 @@ public class player_protected : MonoBehaviour {
 		if (!isActivity) {
 			enabled = false;
 			player_boom.Instance.Stop1 ();
-			col.radius = float.Parse (SavingManager.getData (28, "stop_speed"));
+			setStopSpeed ();
 			SavingManager.setData (0, "isPrt", "0");
 			AudioManager.Instance.stopItemProtected ();
 		}

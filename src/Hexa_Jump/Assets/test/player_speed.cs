@@ -84,7 +84,7 @@ public class player_speed : MonoBehaviour {
 
 		isActivity = false;
 
-		CancelInvoke ("shakePlayer");
+		if (!isAbility) { CancelInvoke ("shakePlayer"); }
 	}
 
 	public void stopAbility()
@@ -97,7 +97,7 @@ public class player_speed : MonoBehaviour {
 		player_abil3.Instance.stopAbility();
 		isAbility = false;
 
-		CancelInvoke ("shakePlayer");
+		if (!isActivity) { CancelInvoke ("shakePlayer"); }
 	}
 
 	void FixedUpdate()
