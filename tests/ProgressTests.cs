@@ -206,6 +206,14 @@ public class ProgressTests : SceneTest, IDisposable
         Assert.False(gs.block_image.enabled);
         gs.setConfirmAction();
         Assert.Equal(local, PlayerPrefs.GetString("gameData"));
+
+        gs.setOpeningStatus(0);
+        gp.RefuseSignInForTest(true);                               // the cloud can't be reached now
+        gs.setConfirmAction();
+        Assert.True(gs.gp_Action1.interactable && gs.gp_Action2.interactable);
+        gs.setCancel();
+        gs.setOpeningStatus(2);
+        Assert.False(gs.block_image.enabled);
     }
 
     [Fact]

@@ -392,6 +392,9 @@ public class ShopTests : SceneTest
         Assert.Equal("1,250", status.exp.text);
         Assert.EndsWith(" 3", status.current_level.text);
         Assert.EndsWith(" 1,250 / 2,250", status.next_level.text);
+        status.updateLvl();                                // again: the numbers are replaced, not added
+        Assert.Equal(" 3", status.current_level.text);
+        Assert.Equal(" 1,250 / 2,250", status.next_level.text);
         Assert.Equal("20", status.cart1_img.GetComponent<Text>().text);
         Assert.False(status.cart2_img.enabled);
         Assert.True(status.but_exp.interactable);

@@ -335,6 +335,9 @@ public class GameService : MonoBehaviour {
         else
         {
             indicator.SetTrigger("hide");
+            if (!checkStatus) block_image.enabled = false;
+            gp_Action1.interactable = true;
+            gp_Action2.interactable = true;
             Debug.Log("SAVED GAME NOT OPENED. ERROR!");
         }
      }

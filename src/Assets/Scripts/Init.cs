@@ -137,6 +137,7 @@ public class Init : MonoBehaviour {
         Application.systemLanguage == SystemLanguage.SerboCroatian ||
         Application.systemLanguage == SystemLanguage.Slovak  || 
         Application.systemLanguage == SystemLanguage.Slovenian || 
+        Application.systemLanguage == SystemLanguage.Spanish ||
         Application.systemLanguage == SystemLanguage.Swedish  ||
         Application.systemLanguage == SystemLanguage.Hungarian  || 
         Application.systemLanguage == SystemLanguage.Polish  ||
@@ -145,6 +146,8 @@ public class Init : MonoBehaviour {
         ((System.DateTimeOffset.Now.Offset.ToString()) == "00:00:00" && 
         Application.systemLanguage == SystemLanguage.Portuguese) ||
         ((System.DateTimeOffset.Now.Offset.ToString()) == "01:00:00" && 
+        Application.systemLanguage == SystemLanguage.English) ||
+        ((System.DateTimeOffset.Now.Offset.ToString()) == "00:00:00" && 
         Application.systemLanguage == SystemLanguage.English) ||
         ((System.DateTimeOffset.Now.Offset.ToString()) == "02:00:00" && 
         Application.systemLanguage == SystemLanguage.German)

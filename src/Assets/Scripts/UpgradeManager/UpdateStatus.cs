@@ -24,6 +24,7 @@ public class UpdateStatus : MonoBehaviour {
 	public Button but_unbreak;
 
 	private bool isFirst;
+	private string current_level_text, next_level_text;
 
 
 	void Awake() {
@@ -36,6 +37,8 @@ public class UpdateStatus : MonoBehaviour {
 	void Start () {
 		updateGold ();
 		updateExp ();
+		current_level_text = current_level.text;
+		next_level_text = next_level.text;
 		updateLvl ();
 		updateCart1 ();
 		updateCart2 ();
@@ -79,8 +82,8 @@ public class UpdateStatus : MonoBehaviour {
 	}
 
 	public void updateLvl () {
-		current_level.text = current_level.text + " " + SavingManager.getCurrentLevel ().ToString ();
-		next_level.text = next_level.text + " " + exp.text + " / " + ValueSeparator.getSeparatedValue (SavingManager.getLevelExpGoal ());
+		current_level.text = current_level_text + " " + SavingManager.getCurrentLevel ().ToString ();
+		next_level.text = next_level_text + " " + exp.text + " / " + ValueSeparator.getSeparatedValue (SavingManager.getLevelExpGoal ());
 	}
 
 	public void updateCart1 () {
