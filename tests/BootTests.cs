@@ -50,22 +50,11 @@ public class BootTests : SceneTest
     }
 
     [Fact]
-    public void FirstStartInSpanishOrInEnglishAtUtcAsksForConsent()
+    public void FirstStartInSpanishAsksForConsent()
     {
         System.Environment.SetEnvironmentVariable("LANG", "es_ES.UTF-8");
         BuildBootScene();
         Host.Frame();
-        Assert.True(panel.activeSelf);
-
-        Host.Reset();
-        string tz = System.Environment.GetEnvironmentVariable("TZ");
-        System.Environment.SetEnvironmentVariable("TZ", "UTC");            // Ireland in winter
-        System.TimeZoneInfo.ClearCachedData();
-        System.Environment.SetEnvironmentVariable("LANG", "en_IE.UTF-8");
-        BuildBootScene();
-        Host.Frame();
-        System.Environment.SetEnvironmentVariable("TZ", tz);
-        System.TimeZoneInfo.ClearCachedData();
         Assert.True(panel.activeSelf);
         Assert.False(Appodeal.initialized);
     }

@@ -78,7 +78,7 @@ public class EnemyRecordingTest : MonoBehaviour
                 }
             }
         }
-        vector_value.Set(float.Parse(rec_x),float.Parse(rec_y),float.Parse(rec_z));
+        vector_value.Set(float.Parse(rec_x, System.Globalization.CultureInfo.InvariantCulture),float.Parse(rec_y, System.Globalization.CultureInfo.InvariantCulture),float.Parse(rec_z, System.Globalization.CultureInfo.InvariantCulture));
     }
     
     void go(){

@@ -221,7 +221,7 @@ public class PlayerRecording : MonoBehaviour {
 		}
 		isX = true;
 		isY = false;
-		vector_value.Set (float.Parse(rec_x), float.Parse(rec_y), float.Parse(rec_z));
+		vector_value.Set (float.Parse(rec_x, System.Globalization.CultureInfo.InvariantCulture), float.Parse(rec_y, System.Globalization.CultureInfo.InvariantCulture), float.Parse(rec_z, System.Globalization.CultureInfo.InvariantCulture));
 	}
 
 	public void saveRecording()
