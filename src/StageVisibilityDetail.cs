@@ -47,6 +47,7 @@ public class StageVisibilityDetail : MonoBehaviour {
     }
 
     public void show(int index) {
+        CancelInvoke("hideMain");
         //reset
         ResetTriggers(index);
 
@@ -143,6 +144,7 @@ public class StageVisibilityDetail : MonoBehaviour {
     }
 
     public void showArrow(int index) {
+        CancelInvoke("hideMainArrow");
         ResetTriggersArrow(index);
         world_arrow[index].enabled = true;
         if (arrowOn[index]) {

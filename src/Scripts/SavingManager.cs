@@ -156,6 +156,7 @@ public class SavingManager : MonoBehaviour
             Debug.Log("ID Error, removing the data...");
             PlayerPrefs.DeleteKey("gameData");
             Application.Quit();
+            return;
         }
 
         if (scene.name == "start_game")

@@ -52,7 +52,7 @@ void Awake()
     Animator try_for_free_anim;
     Animator try_for_free_upg_anim;
     [SerializeField] private RuntimeAnimatorController animContHighlight;
-    RuntimeAnimatorController animContNormal;
+    RuntimeAnimatorController animContNormal, animContNormalUpg;
     [SerializeField] private Animator but_improve;
     [SerializeField] private Animator but_upgrade;
     [SerializeField] private LangText unbreak_lang;
@@ -131,7 +131,7 @@ void Awake()
         if (SavingManager.getData(6, "freeUpg") == "0" && SavingManager.getData(intParse.ParseFast(SavingManager.getData(6, "pl_ball1")), "x_abil") == "1"
         && all_mdl > 1 && SavingManager.getData(28, "x_dr") == "1" && SavingManager.getData(28, "x_sp_rot") == "1" && SavingManager.getData(28, "x_st_sp") == "1" && SavingManager.getData(28, "x_sp_str") == "1"){
             try_for_free_upg.SetActive(true);
-            animContNormal = but_upgrade.runtimeAnimatorController;
+            animContNormalUpg = but_upgrade.runtimeAnimatorController;
             but_upgrade.runtimeAnimatorController = animContHighlight;
         }
         
@@ -257,7 +257,7 @@ void Awake()
     public void hideTryForFreeUpg()
     {
         try_for_free_upg_anim.SetTrigger("hide");
-        but_upgrade.runtimeAnimatorController = animContNormal;
+        but_upgrade.runtimeAnimatorController = animContNormalUpg;
     }
 
     void start_page()

@@ -439,6 +439,7 @@ public class UpgradeManager : MonoBehaviour {
 				return 0;
 			}
 		case 5:
+		case 13:
 			switch (intParse.ParseFast(SavingManager.getData (intParse.ParseFast(SavingManager.getData (6, "pl_ball1")), "x_abil"))) {
 			case 1:
 				return 1;
