@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class rocks_checkpoint
 {
-    private Vector3[] positions, velocities;
+    private Vector3[] positions, velocities, angularVelocities;
     private Quaternion[] rotations;
     private bool[] actives, kinematics;
 
@@ -10,6 +10,7 @@ public class rocks_checkpoint
     {
         positions = new Vector3[rocks.Length];
         velocities = new Vector3[rocks.Length];
+        angularVelocities = new Vector3[rocks.Length];
         rotations = new Quaternion[rocks.Length];
         actives = new bool[rocks.Length];
         kinematics = new bool[rocks.Length];
@@ -18,6 +19,7 @@ public class rocks_checkpoint
             positions[a] = rocks[a].transform.position;
             rotations[a] = rocks[a].transform.rotation;
             velocities[a] = rocks[a].velocity;
+            angularVelocities[a] = rocks[a].angularVelocity;
             actives[a] = rocks[a].gameObject.activeSelf;
             kinematics[a] = rocks[a].isKinematic;
         }
@@ -32,6 +34,7 @@ public class rocks_checkpoint
             rocks[a].transform.rotation = rotations[a];
             rocks[a].isKinematic = kinematics[a];
             rocks[a].velocity = velocities[a];
+            rocks[a].angularVelocity = angularVelocities[a];
         }
     }
 }
