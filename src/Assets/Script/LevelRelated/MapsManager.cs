@@ -764,12 +764,12 @@ public class MapsManager : MonoBehaviour
         int minutes;
         int seconds;
         int hseconds;
-        float t2;
+        float fraction;
         string minutesStr;
         string secondsStr;
         string hsecondsStr;
 
-        int dot_index;
+        int fraction_length;
 
         string time_str;
 
@@ -785,21 +785,21 @@ public class MapsManager : MonoBehaviour
             time_str = time.ToString(System.Globalization.CultureInfo.InvariantCulture);
             if (time_str.IndexOf('.') == -1)
             {
-                t2 = 0;
+                fraction = 0;
             }
             else
             {
-                dot_index = time_str.Length - time_str.IndexOf('.');
-                if (dot_index > 3)
+                fraction_length = time_str.Length - time_str.IndexOf('.');
+                if (fraction_length > 3)
                 {
-                    dot_index = 3;
+                    fraction_length = 3;
                 }
 
-                t2 = float.Parse("0" + time_str.Substring(time_str.IndexOf('.'), dot_index), System.Globalization.CultureInfo.InvariantCulture);
+                fraction = float.Parse("0" + time_str.Substring(time_str.IndexOf('.'), fraction_length), System.Globalization.CultureInfo.InvariantCulture);
             }
 
-            t2 = t2 * 100;
-            hseconds = Mathf.RoundToInt(t2);
+            fraction = fraction * 100;
+            hseconds = Mathf.RoundToInt(fraction);
 
             if (minutes < 10)
             {
