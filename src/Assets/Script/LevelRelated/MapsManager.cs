@@ -767,7 +767,6 @@ public class MapsManager : MonoBehaviour
         float fraction;
         string minutesStr;
         string secondsStr;
-        string hsecondsStr;
 
         int fraction_length;
 
