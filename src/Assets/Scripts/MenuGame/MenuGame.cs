@@ -906,7 +906,7 @@ void Awake()
         Dictionary<string, object> fbDict = new Dictionary<string, object>();
         fbDict["fb_level"] = (MapsManager.Instance.level_update + 1).ToString();
         fbDict["fb_max_rating_value"] = cool.ToString();
-        FB.LogAppEvent("fb_mobile_rate", (float)cool, fbDict);
+        FB.LogAppEvent("fb_mobile_rate", cool, fbDict);
     }
     public void setGameReviewBad(int bad)
     {
@@ -920,7 +920,7 @@ void Awake()
         Dictionary<string, object> fbDict = new Dictionary<string, object>();
         fbDict["fb_level"] = (MapsManager.Instance.level_update + 1).ToString();
         fbDict["fb_max_rating_value"] = bad.ToString();
-        FB.LogAppEvent("fb_mobile_rate", (float)bad, fbDict);
+        FB.LogAppEvent("fb_mobile_rate", bad, fbDict);
     }
 
     void SendGameReviewMail()
