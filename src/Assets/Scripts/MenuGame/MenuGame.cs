@@ -204,9 +204,7 @@ void Awake()
 			}
 
 			double addDay = 0;
-			TimeSpan ts;
-			ts = TimeSpan.FromHours(notif_hours);
-			DateTime date = DateTime.Now.Add(ts);
+			DateTime date = DateTime.Now.Add(TimeSpan.FromHours(notif_hours));
 
 			if(date.Hour > 21 || date.Hour < 9)
 			{
