@@ -110,15 +110,15 @@ public class PlayerRecordingTEST : MonoBehaviour {
 
 	public void saveRecording () {
 		string value;
-		int nn = 0;
+		int count = 0;
 		value = getRecordName() + ":";
 		foreach (Vector3 vec_value in pl_record) {
-			if (nn < 10) value += "r00" + nn + "=" + vec_value + ";";
-			else if (nn < 100) value += "r0" + nn + "=" + vec_value + ";";
-			else value += "r" + nn + "=" + vec_value + ";";
-			nn++;
+			if (count < 10) value += "r00" + count + "=" + vec_value + ";";
+			else if (count < 100) value += "r0" + count + "=" + vec_value + ";";
+			else value += "r" + count + "=" + vec_value + ";";
+			count++;
 		}
-		value += "count=" + nn + ";time=" + (stopTime - startTime) + ";" + "|";
+		value += "count=" + count + ";time=" + (stopTime - startTime) + ";" + "|";
 		SavingManager.setRecording(MenuInGame.Instance.getLevelIndex(), value);
 	}
 
