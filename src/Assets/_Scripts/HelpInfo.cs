@@ -64,8 +64,7 @@ public class HelpInfo : MonoBehaviour
         }
         else if (this.currentType == HelpInfo.helpType.artifacts)
         {
-            int test = intParse.ParseFast(SavingManager.getData(1, "artfct"));
-            if (test >= 19)
+            if (intParse.ParseFast(SavingManager.getData(1, "artfct")) >= 19)
             {
                 this.help_index = 3;
             }
