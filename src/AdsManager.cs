@@ -96,9 +96,9 @@ public class AdsManager : MonoBehaviour, IInterstitialAdListener, IRewardedVideo
             else
             {
                 Dictionary<string, object> param = new Dictionary<string, object>();
-                param["fb_content_id"] = ((object)SavingManager.getData(6, "ad_buy")).ToString();
-                param["fb_description"] = ((bool)Appodeal.isLoaded(Appodeal.INTERSTITIAL)).ToString();
-                param["fb_content_type"] = ((int)ad_win).ToString();
+                param["fb_content_id"] = SavingManager.getData(6, "ad_buy").ToString();
+                param["fb_description"] = Appodeal.isLoaded(Appodeal.INTERSTITIAL).ToString();
+                param["fb_content_type"] = ad_win.ToString();
 
                 FB.LogAppEvent("no show ads", parameters: param);
                 simpleAdDone();
