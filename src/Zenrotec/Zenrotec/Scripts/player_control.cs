@@ -203,29 +203,29 @@ public class player_control : MonoBehaviour
 
     void showControls()
     {
-        bool s1 = false;
-        if (SavingManager.getDecData(0, "isSpecOn") == "1") { ball_index = SavingManager.getData(6, "pl_ball2"); s1 = true; }
+        bool isSpecOn = false;
+        if (SavingManager.getDecData(0, "isSpecOn") == "1") { ball_index = SavingManager.getData(6, "pl_ball2"); isSpecOn = true; }
         else { ball_index = SavingManager.getData(6, "pl_ball1"); }
 
         if (ball_index == "28")
         {
             ControlManager.Instance.setAbil(0);
-            if (!s1) { player_ball.material = shaders_mat[0]; player_normal.material = shaders[0]; break_number = 1; }
+            if (!isSpecOn) { player_ball.material = shaders_mat[0]; player_normal.material = shaders[0]; break_number = 1; }
         }
         else if (ball_index == "29")
         {
             ControlManager.Instance.setAbil(1);
-            if (!s1) { player_ball.material = shaders_mat[1]; player_normal.material = shaders[1]; break_number = 2; }
+            if (!isSpecOn) { player_ball.material = shaders_mat[1]; player_normal.material = shaders[1]; break_number = 2; }
         }
         else if (ball_index == "30")
         {
             ControlManager.Instance.setAbil(2);
-            if (!s1) { player_ball.material = shaders_mat[2]; player_normal.material = shaders[2]; break_number = 3; }
+            if (!isSpecOn) { player_ball.material = shaders_mat[2]; player_normal.material = shaders[2]; break_number = 3; }
         }
         else if (ball_index == "31")
         {
             ControlManager.Instance.setAbil(3);
-            if (!s1) { player_ball.material = shaders_mat[3]; player_normal.material = shaders[3]; break_number = 4; }
+            if (!isSpecOn) { player_ball.material = shaders_mat[3]; player_normal.material = shaders[3]; break_number = 4; }
         }
     }
 
