@@ -625,24 +625,24 @@ public class MapsManager : MonoBehaviour
         SavingManager.setData(6, "lvls_unlck", (level_update + 1).ToString());
 
         // ADs
-        if (PlayerPrefs.GetInt("gameReview") != 1 && level_update + 1 == (int)gameReviewDisplay.GetValue(0))
+        if (PlayerPrefs.GetInt("gameReview") != 1 && level_update + 1 == gameReviewDisplay[0])
         {
             CanvSwitch.Instance.switch_page_go_fast(99, 41);
             textReview.text = LocalizationSupport.GetString("gameRate");
 
         }
-        else if (PlayerPrefs.GetInt("gameReview") != 1 && level_update + 1 == (int)gameReviewDisplay.GetValue(1))
+        else if (PlayerPrefs.GetInt("gameReview") != 1 && level_update + 1 == gameReviewDisplay[1])
         {
             CanvSwitch.Instance.switch_page_go_fast(99, 41);
             textReview.text = LocalizationSupport.GetString("gameRate");
         }
 
-        if (PlayerPrefs.GetInt("custAd_network") != 1 && level_update + 1 >= (int)networkAdDisplay.GetValue(0) && level_update + 1 <= (int)networkAdDisplay.GetValue(1))
+        if (PlayerPrefs.GetInt("custAd_network") != 1 && level_update + 1 >= networkAdDisplay[0] && level_update + 1 <= networkAdDisplay[1])
         {
             AdsManager.Instance.showCustomAd();
 
         }
-        else if (PlayerPrefs.GetInt("custAd_network") != 1 && level_update + 1 == (int)networkAdDisplay.GetValue(2))
+        else if (PlayerPrefs.GetInt("custAd_network") != 1 && level_update + 1 == networkAdDisplay[2])
         {
             AdsManager.Instance.showCustomAd();
         }
